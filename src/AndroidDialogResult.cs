@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Zero, the default, is YES; CLOSED (5) has no IOSDialogResult counterpart.
+/// </summary>
+public enum AndroidDialogResult {
+	YES   = 0,
+	NO    = 1,
+	RATED = 2,
+	REMIND= 3,
+	DECLINED= 4,
+	CLOSED= 5,
+}
