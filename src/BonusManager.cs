@@ -20,3 +20,28 @@ public enum BonusType
 	Mine,
 	Ufo,
 }
+
+/// <summary>
+/// Score multiplier ("combo"): every award and penalty is multiplied by ScoreModifier, which
+/// rises after each scored pickup or kill and falls on asteroid and mine hits, never below 1.
+/// </summary>
+public class BonusManager : MonoBehaviour
+{
+    public int ScoreModifier = 1;
+
+    public void IncreaseModifier()
+    {
+        ScoreModifier++;
+    }
+
+    public void DecreaseModifier()
+    {
+        if (ScoreModifier > 1)
+            ScoreModifier--;
+    }
+
+    public void Reset()
+    {
+        ScoreModifier = 1;
+    }
+}

@@ -41,21 +41,21 @@ public class EnergyDepot : MonoBehaviour {
 			// Clamping to 0 makes the exact == 0 test below reliable once the timer runs out.
 			cTimeToSpawn = Mathf.Clamp( cTimeToSpawn, 0, 999);
 			// si me quedo sin tiempo, respawneo el deposito, o lo pongo de nuevo en su estado original
-			if(cTimeToSpawn == 0 || GameController.Instance.RealPlayer.PlayerState == PlayerControllerState.dead) {
+			if(cTimeToSpawn == 0 || GameController.Instance.RealPlayer.PlayerState == PlayerState.Dead) {
 				ResetDepot();
 			}
 		}
 
 		// Reset on reincarnation
 		if(ResetOnPK && !Reseted) {
-			if(GameController.Instance.RealPlayer.PlayerState == PlayerControllerState.dead) {
+			if(GameController.Instance.RealPlayer.PlayerState == PlayerState.Dead) {
 				Reseted = true;
 				// Despawns every pickup in the pool, not just the ones this depot scattered.
 				PoolManager.Pools["Pickups"].DespawnAll();
 				ResetDepot();
 			}
 		}
-		else if(Reseted && GameController.Instance.RealPlayer.PlayerState != PlayerControllerState.dead) {
+		else if(Reseted && GameController.Instance.RealPlayer.PlayerState != PlayerState.Dead) {
 			Reseted = false;
 		}
 

@@ -28,17 +28,17 @@ public class EnergyWarningNotification : MonoBehaviour {
 	void LateUpdate () {					
 		// AnimStarted stops the tween and alarm from restarting every frame. An energy value of
 		// exactly 0.3 neither starts nor stops the warning.
-		if(!AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) < 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Despawned && Singleton<GameController>.Instance.GameState == GameState.Playing)
+		if(!AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) < 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.GameState == GameState.Playing)
 		{
 			AnimStarted = true;
 			StartAnimWarning();  
-		}else if(AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) > 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Despawned)
+		}else if(AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) > 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead)
 		{
 			AnimStarted = false;
 			StopAnimWarning();	
-		}else if(Singleton<GameController>.Instance.GameState == GameState.Paused || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Despawned || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.OnGate)
+		}else if(Singleton<GameController>.Instance.GameState == GameState.Paused || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Dead || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.OnGate)
 		{
-			// Paused, despawned or on a gate always hides the banner, even if it was not
+			// Paused, dead or on a gate always hides the banner, even if it was not
 			// animating.
 			AnimStarted = false;
 			StopAnimWarning();	

@@ -27,19 +27,19 @@ public class GameCompleteNotification : MonoBehaviour {
 	
 	// Update is called once per frame
 	void LateUpdate () {					
-		// Starts only once per display, while playing and not despawned.
-		if(!AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Despawned && Singleton<GameController>.Instance.GameState == GameState.Playing)
+		// Starts only once per display, while playing and not dead.
+		if(!AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.GameState == GameState.Playing)
 		{
 			AnimStarted = true;
 			StartAnimWarning();  
-		}else if(AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Despawned)
+		}else if(AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Dead)
 		{
 			AnimStarted = false;
 			StopAnimWarning();	
 		}else if(AnimStarted && Singleton<GameController>.Instance.GameComplete)
 		{
 			// Stops only if the animation is running and GameComplete is still set.
-			if(Singleton<GameController>.Instance.GameState == GameState.Paused || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Despawned || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.OnGate)
+			if(Singleton<GameController>.Instance.GameState == GameState.Paused || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.Dead || Singleton<GameController>.Instance.RealPlayer.PlayerState == PlayerState.OnGate)
 			{
 				AnimStarted = false;
 				StopAnimWarning();	

@@ -110,7 +110,7 @@ public class HUDController : Singleton<HUDController>
 	{
 		// The HUD only updates during free flight. On a ring or gate, or in any state other than
 		// Playing or Intro, the shake is stopped and the arrows hidden.
-		if (Singleton<GameController>.Instance.RealPlayer != null && Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnRing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate)
+		if (Singleton<GameController>.Instance.RealPlayer != null && Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnOrbit && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate)
         {
             UpdateGUIElements();
             UpdateCameraShake();
@@ -209,7 +209,7 @@ public class HUDController : Singleton<HUDController>
             PlanetIndicatorSprite.color = color1;
         }
 
-        if (Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnRing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate)
+        if (Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnOrbit && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate)
         {
             // Within 31 units of the gate (30 plus 1 in radius) the exit arrow fades out, because
             // the gate is close enough to need no pointer.
@@ -259,9 +259,9 @@ public class HUDController : Singleton<HUDController>
         var color1 = PlanetIndicatorSprite.color;
         color1.a = 0;
         PlanetIndicatorSprite.color = color1;
-        // The planet arrow's color, with alpha 0, is copied onto the exit arrow, so the exit arrow
-        // also takes on the planet arrow's RGB.
-        ExitIndicatorSprite.color = color1;
+        var color2 = ExitIndicatorSprite.color;
+        color2.a = 0;
+        ExitIndicatorSprite.color = color2;
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ public class HUDController : Singleton<HUDController>
         {
             yield return new WaitForSeconds(1f);
 
-            if (!OffScreen && Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnRing)
+            if (!OffScreen && Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnOrbit)
             {
                 SortTargetsByDistance(Singleton<GameController>.Instance.RealPlayer.PlayerTransform, OrbitalObjects);
                 // Index 0 is the closest after sorting. This throws if the scene has no objects
@@ -798,6 +798,7 @@ public class HUDController : Singleton<HUDController>
 	public void GoToMenu()
 	{
 		Singleton<GlobalController>.Instance.LevelToLoad = "Menu";
+		Time.timeScale = 1f;
 		Application.LoadLevel("Loading");
 	}
 

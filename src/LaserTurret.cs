@@ -214,7 +214,7 @@ public class LaserTurret : MonoBehaviour
                 // but alive.
                 switch (LaserType)
                 {
-                    case LaserType.Player:
+                    case LaserType.PlayerBlue:
                         TurretExplode();
                         Singleton<GameController>.Instance.BonusUp(BonusType.Ufo);
                         break;
@@ -343,13 +343,4 @@ public class LaserTurret : MonoBehaviour
 
         return false;
     }
-}
-
-
-
-public enum LaserTurretState 
-{
-    Idle,
-    Locked,
-    Destroyed
 }

@@ -69,7 +69,7 @@ public class Mine : MonoBehaviour {
 				IsActivated = false;
 				MineExplode(false);
 			}
-			else if (LockedPlayer.PlayerState == Globals.EPlayerStates.Dead)
+			else if (LockedPlayer.PlayerState == PlayerState.Dead)
 				InitMine ();
 		}
 
@@ -84,7 +84,7 @@ public class Mine : MonoBehaviour {
 		{
 			for (int i = 0; i < GameController.Instance.Players.Count; i++)
 			{
-				if (GameController.Instance.Players[i].PlayerState != Globals.EPlayerStates.Dead && 
+				if (GameController.Instance.Players[i].PlayerState != PlayerState.Dead && 
 				    CheckCollision (1.0f, cTransform.position, ActivationRadius, GameController.Instance.Players[i].PlayerTransform.position))
 				{
 					IsDelayed = true;

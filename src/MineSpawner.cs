@@ -26,7 +26,7 @@ public class MineSpawner: MonoBehaviour {
 			
 			// The player's death also clears the cooldown, so mines can come back at the next
 			// manager cycle.
-			if (ActivationDelay == 0 || GameController.Instance.RealPlayer.PlayerState == Globals.EPlayerStates.Dead)
+			if (ActivationDelay == 0 || GameController.Instance.RealPlayer.PlayerState == PlayerState.Dead)
 			{
 				ActivationDelay = 0f;
 				TimerActivated = false;

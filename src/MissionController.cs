@@ -45,7 +45,7 @@ public class MissionController : Singleton<MissionController>
 	}
 
 	private void Update () {
-		if (Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Die) 
+		if (Singleton<GameController>.Instance.GameState == GameState.Playing && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead) 
 		{
 			switch (MissionType) {
 				case MissionType.Regular:
@@ -63,7 +63,7 @@ public class MissionController : Singleton<MissionController>
 					// The clamp stops at exactly 0, which the equality checks below rely on.
 					TimeLeft = Mathf.Clamp(TimeLeft, 0, 99999);
 					// Shows mm:ss; for example 125 seconds becomes 02:05.
-					TimerLbl.text = Mathf.Floor(TimeLeft / 60).ToString("00") + ":" + (TimeLeft % 60).ToString("00");
+					TimerLbl.text = Mathf.Floor(TimeLeft / 60).ToString("00") + ":" + Mathf.Floor(TimeLeft % 60).ToString("00");
 					if (!GameComplete && TimeLeft == 0) {
 						GameComplete = true;
 						Singleton<HUDController>.Instance.ReportAlert("Mission Complete", ColorUtils.HexToRGB("FF6600"));
@@ -74,7 +74,7 @@ public class MissionController : Singleton<MissionController>
 						LevelProgress = EarnedPickups / (float)CurrMission.PGoal;
 						TimeLeft -= Time.deltaTime;
 						TimeLeft = Mathf.Clamp(TimeLeft, 0, 99999);
-						TimerLbl.text = Mathf.Floor(TimeLeft / 60).ToString("00") + ":" + (TimeLeft % 60).ToString("00");
+						TimerLbl.text = Mathf.Floor(TimeLeft / 60).ToString("00") + ":" + Mathf.Floor(TimeLeft % 60).ToString("00");
 					}
 					// Reaching the goal counts only while time remains; at 0 the player is killed,
 					// which stops this branch from running.

@@ -4,9 +4,6 @@ using PathologicalGames;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
-public enum PlayerState { FreeRoam, LockToOrbit, OnOrbit,Dead, LeaveOrbit,OnGate }
-public enum PlayerMovementState { MoveLeft, MoveForward, MoveRight }
-
 public class PlayerController : MonoBehaviour
 {
 	#region Public/Private Field

@@ -66,7 +66,7 @@ public class ShipUIModel
 
             switch (ShipWeaponType)
             {
-                case ShipWeaponType.Laser:
+                case ShipWeaponType.BlueLaser:
                     damage = (float)Singleton<GameController>.Instance.LaserPower;
                     Transform t = PoolManager.Pools["Projectiles"].Spawn("LaserProjectile", WeaponSlots[i].position, WeaponSlots[i].rotation);
                     t.GetComponent<LaserProjectile>().LaserDamage = damage;

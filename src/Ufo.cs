@@ -288,10 +288,10 @@ public class Ufo : MonoBehaviour
         }
         if (UfoState != UfoState.Dead)
         {
-            // Only Standart lasers drain energy. Other types still trigger the lock above.
+            // Only blue player lasers drain energy. Other types still trigger the lock above.
             switch (LaserType)
             {
-                case LaserType.Standart:
+                case LaserType.PlayerBlue:
                     Energy -= damage ;
                     Energy = Mathf.Clamp(Energy, 0f, 9999f);
                     // A laser kill awards the bonus and drops a pickup. A collision kill does

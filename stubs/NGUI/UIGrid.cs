@@ -1,0 +1,24 @@
+// Plain stand-in for NGUI (Tasharen Entertainment): UIGrid; Reposition lays out the active children in one column.
+using UnityEngine;
+
+public class UIGrid : UIWidgetContainer
+{
+    public float cellHeight = 50f;
+
+    // Child i (counting active children only, in order) goes to local position (0, -i * cellHeight, 0).
+    public void Reposition()
+    {
+        Transform t = transform;
+        int index = 0;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            Transform child = t.GetChild(i);
+            if (!child.gameObject.activeSelf)
+            {
+                continue;
+            }
+            child.localPosition = new Vector3(0f, -index * cellHeight, 0f);
+            index++;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Plain stand-in for the QBC purchase-verification client's IapCheckEvent and IapCheckError: no network.
+
+namespace QBC
+{
+    /// <summary>The answer to API.CheckSKU: ErrorInfo, or Answer (a QBCIap as JSON, XOR-encoded).</summary>
+    public class IapCheckEvent
+    {
+        public IapCheckEvent(string answer, IapCheckError errorInfo)
+        {
+            Answer = answer;
+            ErrorInfo = errorInfo;
+        }
+
+        public string Answer { get; private set; }
+
+        public IapCheckError ErrorInfo { get; private set; }
+    }
+
+    public class IapCheckError
+    {
+        public IapCheckError(string errorMessage)
+        {
+            ErrorMessage = errorMessage;
+        }
+
+        public string ErrorMessage { get; private set; }
+    }
+}
