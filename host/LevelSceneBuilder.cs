@@ -2,12 +2,12 @@
 // GlobalController.SelectedZone / SelectedLevel (set by the menu before loading).
 //
 // Layout (world XY plane, z = 0; the ship flies along its local up, +y at rotation 0). Ship 1 cruises
-// at 4 units/s and free flight drains 8 energy/s out of 100, so the targets sit 20 to 40 units from
+// at 8 units/s and free flight drains 8 energy/s out of 100, so the targets sit 20 to 40 units from
 // the RestPoint, each in its own direction with a clear lane from there:
 //   origin (0, 0)           centre of the regular pickup field (RPickup.PSpawnRadius 40..58, pickups
 //                           keep out of PMinRadius 20); energy and warp pickups never within 17
-//   EntryPoint (0, -500)    the intro warp starts here, the ship facing StartPoint (+y)
-//   StartPoint (0, -98)     the warp ends within 30 of it; the ship then slows from 200 to its
+//   EntryPoint (0, -520)    the intro warp starts here, the ship facing StartPoint (+y)
+//   StartPoint (0, -118)    the warp ends within 30 of it; the ship then slows from 200 to its
 //                           MinSpeed over 1 s and cruises on
 //   RestPoint (0, -20)      about where the ship is, heading +y, when the game turns Playing
 //   SpawnPoint1/2/3         (0, -25), (-12, -32), (10, -28); replays start there facing the origin
@@ -31,7 +31,7 @@
 //   UfoManager              UFOs roam 45 to 70 from the origin (they turn away inside 45), up to 3,
 //                           the first after 10 s; a UFO locks within 11
 //   TestAnimColor           (0, -60)    an object with TestAnimColor only
-// The intro lane (x = 0, y from -500 to -20) is kept clear: landing rings, mines and towers act on a
+// The intro lane (x = 0, y from -520 to -20) is kept clear: landing rings, mines and towers act on a
 // FreeRoam ship even during the intro.
 //
 // Objects a user names: "Player" (PlayerController), "HUD" (HUDController), "GameController",
@@ -46,8 +46,8 @@ namespace Host
 {
     public static partial class LevelSceneBuilder
     {
-        static readonly Vector3 EntryPos = new Vector3(0f, -500f, 0f);
-        static readonly Vector3 StartPos = new Vector3(0f, -98f, 0f);
+        static readonly Vector3 EntryPos = new Vector3(0f, -520f, 0f);
+        static readonly Vector3 StartPos = new Vector3(0f, -118f, 0f);
         static readonly Vector3 RestPos = new Vector3(0f, -20f, 0f);
         static readonly Vector3[] SpawnPositions =
         {
