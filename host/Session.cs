@@ -166,7 +166,8 @@ namespace Host
             Usage(args.Count == 2, "joy X Y | joy end");
             float x = (float)ConvertValue(args[0], typeof(float));
             float y = (float)ConvertValue(args[1], typeof(float));
-            EasyJoystick.Hold(new Vector2(x, y));
+            // The level's joystick reports X inverted: the game turns left for +x, as the A key sets.
+            EasyJoystick.Hold(new Vector2(-x, y));
         }
 
         private void Click(List<string> args)

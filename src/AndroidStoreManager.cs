@@ -137,6 +137,12 @@ public class AndroidStoreManager : MonoBehaviour
 		SA_Singleton<AndroidInAppPurchaseManager>.instance.loadStore();
 	}
 
+	private void OnDestroy()
+	{
+		AndroidInAppPurchaseManager.ActionProductPurchased -= OnProductPurchased;
+		AndroidInAppPurchaseManager.ActionProductConsumed -= OnProductConsumed;
+	}
+
 	public void Purchase(string SKU)
 	{
 		SA_Singleton<AndroidInAppPurchaseManager>.instance.purchase(SKU);

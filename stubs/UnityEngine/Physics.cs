@@ -401,8 +401,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Engine.SendToScripts(pair.Key.m_GameObject, 3, new object[] { pair.Value }, true);
-                Engine.SendToScripts(pair.Value.m_GameObject, 3, new object[] { pair.Key }, true);
+                Send(pair.Key, pair.Value, 3);
+                Send(pair.Value, pair.Key, 3);
             }
             pairs.Sort((x, y) =>
             {
@@ -415,8 +415,17 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                Engine.SendToScripts(pair.Key.m_GameObject, 2, new object[] { pair.Value }, true);
-                Engine.SendToScripts(pair.Value.m_GameObject, 2, new object[] { pair.Key }, true);
+                Send(pair.Key, pair.Value, 2);
+                Send(pair.Value, pair.Key, 2);
+            }
+        }
+
+        /// <summary>As in Unity, trigger messages reach disabled scripts too, while the collider is live.</summary>
+        static void Send(Collider to, Collider other, int message)
+        {
+            if (to.IsLive)
+            {
+                Engine.SendToScripts(to.m_GameObject, message, new object[] { other }, false);
             }
         }
 
