@@ -43,7 +43,7 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 game.Do("set GameController GameController.GameScore 500");
-                Place(game, 32f, -32f, -90f);
+                game.PlaceShip(32f, -32f, -90f);
                 float before = Energy(game);
                 int mark = MasterAudio.History.Count;
 
@@ -66,7 +66,7 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 game.Do("set GameController BonusManager.ScoreModifier 3");
-                Place(game, 14f, -32f, -90f);
+                game.PlaceShip(14f, -32f, -90f);
 
                 game.Do("key Space down", "wait 2", "key Space up");
                 Assert.Equal("150", game.Show("ScoreLabel UILabel.text"));
@@ -74,7 +74,7 @@ namespace Game.Tests
                 Assert.DoesNotContain(Live<Mine>(), m => m.ParentSpawner.name == "MineSpawner1");
 
                 // Orbiting keeps the ship alive (a dead player would clear the spawner at once).
-                Place(game, -24f, -14f, 0f);
+                game.PlaceShip(-24f, -14f, 0f);
                 game.Do("wait 7");
                 Assert.DoesNotContain(Live<Mine>(), m => m.ParentSpawner.name == "MineSpawner1");
                 game.Do("wait 14");
@@ -98,7 +98,7 @@ namespace Game.Tests
                 // Just ahead of a UFO, flying its way: it locks on, chases and fires.
                 Ufo ufo = Live<Ufo>().First();
                 Vector3 ahead = ufo.transform.position + ufo.transform.up * 6f;
-                Place(game, ahead.x, ahead.y, ufo.transform.eulerAngles.z);
+                game.PlaceShip(ahead.x, ahead.y, ufo.transform.eulerAngles.z);
                 int mark = MasterAudio.History.Count;
                 game.Do("wait 1");
                 Assert.Equal(UfoState.Chasing, ufo.UfoState);
@@ -119,7 +119,7 @@ namespace Game.Tests
                 Assert.Equal(pickups + 1, Live<EnergyPickup>().Length);
                 Assert.Equal("2", game.Show("UfoManager UfoManager.UfosOnScene"));
 
-                Place(game, -24f, -14f, 0f);
+                game.PlaceShip(-24f, -14f, 0f);
                 game.Do("wait 10");
                 Assert.Equal("3", game.Show("UfoManager UfoManager.UfosOnScene"));
                 Assert.Empty(Engine.Errors);
@@ -140,7 +140,7 @@ namespace Game.Tests
                 int mark = MasterAudio.History.Count;
 
                 // Overlapping it from the south, nose up: the bounce turns the ship to about 225 deg.
-                Place(game, at.x, at.y - 2f, 0f);
+                game.PlaceShip(at.x, at.y - 2f, 0f);
                 game.Do("wait 0.01");
                 Assert.Equal(before - 10f - 8f / 60f, Energy(game), 2);
                 Assert.Equal(ufoBefore - 10f, ufo.Energy);
@@ -160,7 +160,7 @@ namespace Game.Tests
                 LaserTurret turret = Live<LaserTurret>().Single();
 
                 // In range and in the cone, flying away from it.
-                Place(game, 20f, 0f, 135f);
+                game.PlaceShip(20f, 0f, 135f);
                 int mark = MasterAudio.History.Count;
                 float before = Energy(game);
                 game.Do("wait 0.1");
@@ -179,7 +179,7 @@ namespace Game.Tests
                 {
                     score = gc.GameScore;
                     modifier = gc.BonusManager.ScoreModifier;
-                    Place(game, 13.2f, -6.8f, -45f);
+                    game.PlaceShip(13.2f, -6.8f, -45f);
                     game.Do("wait 0.2");
                 }
                 game.Do("key Space up");
@@ -188,7 +188,7 @@ namespace Game.Tests
                 Assert.Equal((score + 100 * modifier).ToString(), game.Show("ScoreLabel UILabel.text"));
                 Assert.True(Plays(mark, "MineExplosion") > 0);
 
-                Place(game, -24f, -14f, 0f);
+                game.PlaceShip(-24f, -14f, 0f);
                 game.Do("wait 2");
                 Assert.Equal(LaserTurretState.Destroyed, turret.LaserTurretState);
                 game.Do("wait 3.5");
@@ -205,7 +205,7 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 Vector3 depot = new Vector3(18f, 22f, 0f);
-                Place(game, -5.6f, -33.1f, -23.2f);
+                game.PlaceShip(-5.6f, -33.1f, -23.2f);
                 int onScene = int.Parse(game.Show("GameController GameController.PickupsOnScene"));
                 int near = Live<Pickup>().Count(p => Vector3.Distance(p.transform.position, depot) <= 20f);
 
@@ -237,7 +237,7 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.PlayLevel(1, 1);
-                Place(game, x, y - 10f, 0f);
+                game.PlaceShip(x, y - 10f, 0f);
                 int mark = MasterAudio.History.Count;
                 game.Do("wait 0.1");
                 float before = Energy(game);
@@ -260,7 +260,7 @@ namespace Game.Tests
                 PlayShip(game, ship, armorSkill);
                 AsteroidSpinning asteroid = Live<AsteroidSpinning>().Single();
                 game.Do("set GameController GameController.GameScore 500", "set GameController BonusManager.ScoreModifier 2");
-                Place(game, 18f, -45f, 0f);
+                game.PlaceShip(18f, -45f, 0f);
                 float before = Energy(game);
                 int mark = MasterAudio.History.Count;
 
@@ -283,14 +283,14 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 game.Do("set GameController GameController.GameScore 500");
-                Place(game, -20f, -8f, 0f);
+                game.PlaceShip(-20f, -8f, 0f);
                 float before = Energy(game);
                 game.Do("wait 0.8");
                 Assert.Equal("400", game.Show("ScoreLabel UILabel.text"));
                 Assert.Equal(before - 0.8f * 8f - 50f, Energy(game), 0);
 
                 int mark = MasterAudio.History.Count;
-                Place(game, -20f, 20f, 180f);
+                game.PlaceShip(-20f, 20f, 180f);
                 game.Do("key Space down", "wait 1.6", "key Space up");
                 Assert.Equal("False", game.Show("EnemyAsteroid GameObject.activeSelf"));
                 Assert.Equal(1, Plays(mark, "MineExplosion"));
@@ -312,11 +312,6 @@ namespace Game.Tests
             game.PlayLevel(1, 1);
         }
 
-        private static void Place(Driver game, float x, float y, float angle)
-        {
-            game.Do(string.Format(CultureInfo.InvariantCulture, "set Player Transform.position {0},{1},0", x, y),
-                string.Format(CultureInfo.InvariantCulture, "set Player Transform.eulerAngles 0,0,{0}", angle));
-        }
 
         // Turns the ship's nose (local up) towards the point.
         private static void Aim(Driver game, Vector3 target)

@@ -1,7 +1,9 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Host;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world, so tests run one at a time.
@@ -55,6 +57,26 @@ namespace Game.Tests
         public float ShowFloat(string target)
         {
             return float.Parse(Show(target), CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The numbers of a shown vector "(x, y, z)" or colour "RGBA(r, g, b, a)".</summary>
+        public static float[] Numbers(string shown)
+        {
+            return shown.Replace("RGBA", "").Trim('(', ')').Split(',')
+                .Select(part => float.Parse(part.Trim(), CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        public Vector3 ShowVector(string target)
+        {
+            float[] v = Numbers(Show(target));
+            return new Vector3(v[0], v[1], v[2]);
+        }
+
+        /// <summary>Puts the ship at (x, y) heading `angle` degrees about z (0 is +y).</summary>
+        public void PlaceShip(float x, float y, float angle)
+        {
+            Do(string.Format(CultureInfo.InvariantCulture, "set Player Transform.position {0},{1},0", x, y),
+               string.Format(CultureInfo.InvariantCulture, "set Player Transform.eulerAngles 0,0,{0}", angle));
         }
 
         /// <summary>

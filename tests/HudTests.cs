@@ -33,7 +33,7 @@ namespace Game.Tests
                 Assert.Equal("Intro", game.Show("GameController GameController.GameState"));
                 Assert.Equal(Hidden, game.Show("MissionObjectivesMenu Transform.localPosition"));
                 Assert.Equal("True", game.Show("WarpIn GameObject.activeSelf"));
-                Assert.InRange(Position(game, "Player").y, -519f, -118f);
+                Assert.InRange(game.ShowVector("Player Transform.position").y, -519f, -118f);
 
                 string arrival = warp + game.Do("wait 4");
                 Assert.Contains("IntroFlash: " + game.Show("GlobalController.SelectedLevel.NodeName") + " System", arrival);
@@ -158,11 +158,11 @@ namespace Game.Tests
                 game.PlayLevel(1, 1);
                 // At (0, -20) the nearest planet, PlanetA, lies 24 units due west.
                 Assert.InRange(Alpha(game.Show("PlanetIndicator UISprite.color")), 0.95f, 1f);
-                Assert.InRange(Position(game, "PlanetIndicator", "Transform.localEulerAngles").z, 85f, 95f);
+                Assert.InRange(game.ShowVector("PlanetIndicator Transform.localEulerAngles").z, 85f, 95f);
 
                 game.Do("joy -1 0", "wait 0.7", "joy end", "wait 1");
                 Assert.Equal("FreeRoam", game.Show("Player PlayerController.PlayerState"));
-                Assert.True(Vector3.Distance(Position(game, "Player"), new Vector3(-24f, -20f, 0f)) < 20f);
+                Assert.True(Vector3.Distance(game.ShowVector("Player Transform.position"), new Vector3(-24f, -20f, 0f)) < 20f);
                 Assert.InRange(Alpha(game.Show("PlanetIndicator UISprite.color")), 0f, 0.1f);
             }
         }
@@ -187,7 +187,7 @@ namespace Game.Tests
                 {
                     Assert.True(exitAlpha > 0.5f, "exit arrow alpha " + exitAlpha);
                     // The gate at (0, 12) is about north of the ship, so the arrow points up.
-                    float z = Position(game, "ExitIndicator", "Transform.localEulerAngles").z;
+                    float z = game.ShowVector("ExitIndicator Transform.localEulerAngles").z;
                     Assert.True(z > 340f || z < 20f, "exit arrow angle " + z);
                 }
                 else
@@ -334,19 +334,7 @@ namespace Game.Tests
         // The alpha of a colour shown as "RGBA(r, g, b, a)".
         static float Alpha(string rgba)
         {
-            return Numbers(rgba)[3];
-        }
-
-        static Vector3 Position(Driver game, string obj, string member = "Transform.position")
-        {
-            float[] v = Numbers(game.Show(obj + " " + member));
-            return new Vector3(v[0], v[1], v[2]);
-        }
-
-        static float[] Numbers(string text)
-        {
-            return text.Trim('(', ')').Replace("RGBA(", "").Split(',')
-                .Select(s => float.Parse(s.Trim(), CultureInfo.InvariantCulture)).ToArray();
+            return Driver.Numbers(rgba)[3];
         }
     }
 }

@@ -23,18 +23,18 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.PlayLevel(1, 1);
-                Vector3 start = Vec(game, "Player Transform.position");
+                Vector3 start = game.ShowVector("Player Transform.position");
                 float energy = game.ShowFloat("Player PlayerController.CurrentEnergy");
 
                 game.Do("key A down", "wait 0.5", "key A up", "wait 0.1");
-                Assert.InRange(Vec(game, "Player Transform.eulerAngles").z, 30f, 120f);
-                Assert.True(Vec(game, "Player Transform.position").x < start.x - 1f);
+                Assert.InRange(game.ShowVector("Player Transform.eulerAngles").z, 30f, 120f);
+                Assert.True(game.ShowVector("Player Transform.position").x < start.x - 1f);
 
                 game.Do("key D down", "wait 1", "key D up", "wait 0.1");
-                Assert.InRange(Vec(game, "Player Transform.eulerAngles").z, 240f, 330f);
+                Assert.InRange(game.ShowVector("Player Transform.eulerAngles").z, 240f, 330f);
 
                 game.Do("joy -1 0", "wait 1.5", "joy end");
-                Assert.InRange(Vec(game, "Player Transform.eulerAngles").z, 60f, 120f);
+                Assert.InRange(game.ShowVector("Player Transform.eulerAngles").z, 60f, 120f);
 
                 float now = game.ShowFloat("Player PlayerController.CurrentEnergy");
                 Assert.InRange(now, energy - 8f * 3.2f - 0.1f, energy - 8f * 3.2f + 0.1f);
@@ -141,12 +141,12 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 game.Do("set Player PlayerController.CurrentEnergy 40", "set Player PlayerController.CurrentWarpEnergy 10");
-                Vector3 energyPickup = Vec(game, "\"EnergyPickup(Clone)\" Transform.position");
-                Vector3 warpPickup = Vec(game, "\"WarpEnergyPickup(Clone)\" Transform.position");
+                Vector3 energyPickup = game.ShowVector("\"EnergyPickup(Clone)\" Transform.position");
+                Vector3 warpPickup = game.ShowVector("\"WarpEnergyPickup(Clone)\" Transform.position");
 
-                PlaceShip(game, energyPickup.x, energyPickup.y, 0f);
+                game.PlaceShip(energyPickup.x, energyPickup.y, 0f);
                 string printed = game.Do("wait 0.1");
-                PlaceShip(game, warpPickup.x, warpPickup.y, 0f);
+                game.PlaceShip(warpPickup.x, warpPickup.y, 0f);
                 printed += game.Do("wait 0.1");
 
                 Assert.Contains("BonusFlash: +25 Energy", printed);
@@ -372,10 +372,10 @@ namespace Game.Tests
             using (Driver game = new Driver())
             {
                 game.PlayLevel(1, 1);
-                PlaceShip(game, 0f, 0f, 0f);
+                game.PlaceShip(0f, 0f, 0f);
                 game.Do("wait 2");
                 Assert.Equal("FreeRoam", game.Show("Player PlayerController.PlayerState"));
-                Assert.True(Vec(game, "Player Transform.position").y > 12f);
+                Assert.True(game.ShowVector("Player Transform.position").y > 12f);
                 Assert.Equal("Playing", game.Show("GameController GameController.GameState"));
                 Assert.Equal("0", game.Show("GlobalController.PlayerCredits"));
                 Assert.Empty(Engine.Errors);
@@ -393,7 +393,7 @@ namespace Game.Tests
                 // A completed mission, so a wrong award would show.
                 game.Do("set MissionController MissionController.EarnedPickups 5", "wait 0.1");
                 if (cause == "sun")
-                    PlaceShip(game, -26f, -32f, 180f);
+                    game.PlaceShip(-26f, -32f, 180f);
                 else
                     game.Do("set Player PlayerController.CurrentEnergy 1");
                 game.Do("wait 1.2");
@@ -490,19 +490,7 @@ namespace Game.Tests
 
         // ---- helpers ----
 
-        /// <summary>Parses a shown vector "(x, y, z)".</summary>
-        static Vector3 Vec(Driver game, string target)
-        {
-            float[] parts = game.Show(target).Trim('(', ')').Split(',')
-                .Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
-            return new Vector3(parts[0], parts[1], parts[2]);
-        }
 
-        static void PlaceShip(Driver game, float x, float y, float heading)
-        {
-            game.Do(string.Format(CultureInfo.InvariantCulture, "set Player Transform.position {0},{1},0", x, y),
-                string.Format(CultureInfo.InvariantCulture, "set Player Transform.eulerAngles 0,0,{0}", heading));
-        }
 
         static string CapturePickup(Driver game)
         {
@@ -517,8 +505,8 @@ namespace Game.Tests
         static string CapturePickup(Driver game, out float energyGain)
         {
             string earned = game.Show("MissionController.EarnedPickups");
-            Vector3 pickup = Vec(game, "\"Pickup(Clone)\" Transform.position");
-            PlaceShip(game, pickup.x, pickup.y - 1.2f, 0f);
+            Vector3 pickup = game.ShowVector("\"Pickup(Clone)\" Transform.position");
+            game.PlaceShip(pickup.x, pickup.y - 1.2f, 0f);
             string printed = "";
             float before = 0f;
             for (int frame = 0; frame < 60 && game.Show("MissionController.EarnedPickups") == earned; frame++)
@@ -534,7 +522,7 @@ namespace Game.Tests
         /// <summary>Flies the ship into the gate at (0, 12) from 12 units south.</summary>
         static void FlyIntoGate(Driver game)
         {
-            PlaceShip(game, 0f, 0f, 0f);
+            game.PlaceShip(0f, 0f, 0f);
             game.Do("wait 1.5");
             Assert.Equal("OnGate", game.Show("Player PlayerController.PlayerState"));
         }

@@ -24,15 +24,9 @@ public class GP_Snapshot
 /// <summary>Two versions of one saved game; the stand-in service never reports one, but Resolve works.</summary>
 public class GP_SnapshotConflict
 {
-    public GP_SnapshotConflict(GP_Snapshot snapshot, GP_Snapshot conflictingSnapshot)
-    {
-        Snapshot = snapshot;
-        ConflictingSnapshot = conflictingSnapshot;
-    }
+    public GP_Snapshot Snapshot { get; }
 
-    public GP_Snapshot Snapshot { get; private set; }
-
-    public GP_Snapshot ConflictingSnapshot { get; private set; }
+    public GP_Snapshot ConflictingSnapshot { get; }
 
     /// <summary>Keeps the chosen version as the saved game and answers ActionGameSaveLoaded with it.</summary>
     public void Resolve(GP_Snapshot snapshot)

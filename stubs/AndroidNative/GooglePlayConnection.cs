@@ -60,9 +60,4 @@ public struct GooglePlayConnectionState
     {
         return !(state == value);
     }
-
-    public override string ToString()
-    {
-        return Name;
-    }
 }

@@ -20,29 +20,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredBool(value);
         }
 
-        public bool Equals(ObscuredBool obj)
-        {
-            return hiddenValue == obj.hiddenValue;
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredBool)
-            {
-                return hiddenValue == ((ObscuredBool)obj).hiddenValue;
-            }
-            if (obj is bool)
-            {
-                return hiddenValue == (bool)obj;
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
         public override string ToString()
         {
             return hiddenValue.ToString();

@@ -22,49 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return new ObscuredFloat(value);
         }
 
-        public static ObscuredFloat operator ++(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue + 1f);
-        }
-
-        public static ObscuredFloat operator --(ObscuredFloat input)
-        {
-            return new ObscuredFloat(input.hiddenValue - 1f);
-        }
-
-        public bool Equals(ObscuredFloat obj)
-        {
-            return hiddenValue.Equals(obj.hiddenValue);
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredFloat)
-            {
-                return hiddenValue.Equals(((ObscuredFloat)obj).hiddenValue);
-            }
-            if (obj is float)
-            {
-                return hiddenValue.Equals((float)obj);
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return hiddenValue.ToString();
-        }
-
-        public string ToString(string format)
-        {
-            return hiddenValue.ToString(format);
-        }
-
         public string ToString(string format, IFormatProvider provider)
         {
             return hiddenValue.ToString(format, provider);

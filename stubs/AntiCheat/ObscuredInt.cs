@@ -39,24 +39,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return hiddenValue == obj.hiddenValue;
         }
 
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredInt)
-            {
-                return hiddenValue == ((ObscuredInt)obj).hiddenValue;
-            }
-            if (obj is int)
-            {
-                return hiddenValue == (int)obj;
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue.GetHashCode();
-        }
-
         public override string ToString()
         {
             return hiddenValue.ToString();

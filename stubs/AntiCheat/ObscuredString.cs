@@ -19,33 +19,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             return new ObscuredString(value);
         }
-
-        public bool Equals(ObscuredString obj)
-        {
-            return string.Equals(hiddenValue, obj.hiddenValue);
-        }
-
-        public override bool Equals(object obj)
-        {
-            if (obj is ObscuredString)
-            {
-                return string.Equals(hiddenValue, ((ObscuredString)obj).hiddenValue);
-            }
-            if (obj is string)
-            {
-                return string.Equals(hiddenValue, (string)obj);
-            }
-            return false;
-        }
-
-        public override int GetHashCode()
-        {
-            return hiddenValue == null ? 0 : hiddenValue.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return hiddenValue;
-        }
     }
 }

@@ -51,7 +51,7 @@ public class EasyJoystick : MonoBehaviour
         if (!scheduled)
         {
             scheduled = true;
-            Engine.Later(Tick, 1);
+            Engine.Later(Tick);
         }
     }
 
@@ -76,7 +76,7 @@ public class EasyJoystick : MonoBehaviour
             return;
         }
         scheduled = true;
-        Engine.Later(Tick, 1);
+        Engine.Later(Tick);
         JoystickMoveHandler handler = On_JoystickMove;
         if (handler != null)
         {

@@ -6,7 +6,5 @@ public enum LeanTweenType
     easeInOutCubic,
     easeInQuint,
     easeOutQuint,
-    once,
-    clamp,
     pingPong
 }

@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-    public float cellHeight = 50f;
+    private const float CellHeight = 50f;
 
-    // Child i (counting active children only, in order) goes to local position (0, -i * cellHeight, 0).
+    // Child i (counting active children only, in order) goes to local position (0, -i * CellHeight, 0).
     public void Reposition()
     {
         Transform t = transform;
@@ -17,7 +17,7 @@ public class UIGrid : UIWidgetContainer
             {
                 continue;
             }
-            child.localPosition = new Vector3(0f, -index * cellHeight, 0f);
+            child.localPosition = new Vector3(0f, -index * CellHeight, 0f);
             index++;
         }
     }

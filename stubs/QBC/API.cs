@@ -27,7 +27,7 @@ namespace QBC
         {
             var answer = new QBCIap { SKU = iap.SKU, Signature = iap.Signature, Data = iap.Data, Valid = valid };
             string encoded = QBCImpl.XORencrypt(JsonConvert.SerializeObject(answer), AnswerKey);
-            Engine.Later(() => QBCEvents.instance.Raise(new IapCheckEvent(encoded, null)));
+            Engine.Later(() => QBCEvents.instance.Raise(new IapCheckEvent(encoded)));
         }
     }
 }

@@ -5,24 +5,18 @@ namespace QBC
     /// <summary>The answer to API.CheckSKU: ErrorInfo, or Answer (a QBCIap as JSON, XOR-encoded).</summary>
     public class IapCheckEvent
     {
-        public IapCheckEvent(string answer, IapCheckError errorInfo)
+        public IapCheckEvent(string answer)
         {
             Answer = answer;
-            ErrorInfo = errorInfo;
         }
 
         public string Answer { get; private set; }
 
-        public IapCheckError ErrorInfo { get; private set; }
+        public IapCheckError ErrorInfo { get; }
     }
 
     public class IapCheckError
     {
-        public IapCheckError(string errorMessage)
-        {
-            ErrorMessage = errorMessage;
-        }
-
-        public string ErrorMessage { get; private set; }
+        public string ErrorMessage { get; }
     }
 }

@@ -6,18 +6,11 @@ namespace TMPro
     public class TextMeshProUGUI : MonoBehaviour
     {
         private string mText = "";
-        private Color mColor = Color.white;
 
         public string text
         {
             get { return mText; }
             set { mText = value ?? ""; }
-        }
-
-        public Color color
-        {
-            get { return mColor; }
-            set { mColor = value; }
         }
     }
 }

@@ -1,11 +1,9 @@
-// Plain stand-in for UIWindow (the NGUI window manager the menus use): windows found by id; Show prints and marks the window open.
+// Plain stand-in for UIWindow (the NGUI window manager the menus use): windows found by id; Show prints.
 using UnityEngine;
 
 public class UIWindow : MonoBehaviour
 {
     public int WindowId;
-
-    public bool IsOpen { get; private set; }
 
     // The first window (in creation order) with that id whose GameObject is active in the hierarchy, or null.
     public static UIWindow GetWindow(int id)
@@ -29,12 +27,6 @@ public class UIWindow : MonoBehaviour
 
     public void Show()
     {
-        IsOpen = true;
         Engine.Print("window " + WindowId + " shown");
-    }
-
-    public void Hide()
-    {
-        IsOpen = false;
     }
 }

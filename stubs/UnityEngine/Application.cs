@@ -5,17 +5,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-    }
-
     public static class Application
     {
         /// <summary>Loads the scene at the end of the frame (see Engine.LoadScene).</summary>
@@ -29,35 +18,6 @@ namespace UnityEngine
         {
             return Engine.LoadSceneAsync(levelName);
         }
-
-        public static string loadedLevelName
-        {
-            get { return Engine.ActiveScene; }
-        }
-
-        public static bool isLoadingLevel
-        {
-            get { return Engine.IsLoadingScene; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         /// <summary>Prints "OpenURL: url".</summary>
         public static void OpenURL(string url)
@@ -87,35 +47,9 @@ namespace UnityEngine
             get { return Engine.s_DeltaTime; }
         }
 
-        public static float smoothDeltaTime
-        {
-            get { return Engine.s_DeltaTime; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return Engine.FrameStep; }
-            set { }
-        }
-
         public static float unscaledDeltaTime
         {
             get { return Engine.s_UnscaledDeltaTime; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)Engine.s_UnscaledTime; }
-        }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)Engine.s_UnscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(Engine.s_Time - Engine.s_LevelLoadTime); }
         }
 
         /// <summary>Applies from the next frame on (deltaTime is fixed at the start of each frame).</summary>
@@ -123,11 +57,6 @@ namespace UnityEngine
         {
             get { return Engine.s_TimeScale; }
             set { Engine.s_TimeScale = Math.Max(0f, value); }
-        }
-
-        public static int frameCount
-        {
-            get { return Engine.FrameCount; }
         }
     }
 
@@ -144,79 +73,11 @@ namespace UnityEngine
             Engine.Print(Text(message));
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Engine.Print("Warning: " + Text(message));
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(System.Globalization.CultureInfo.InvariantCulture, format, args));
-        }
-
         public static void LogError(object message)
         {
             string line = "Error: " + Text(message);
             Engine.Print(line);
             Engine.Errors.Add(line);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(System.Globalization.CultureInfo.InvariantCulture, format, args));
-        }
-
-        public static void LogException(Exception exception)
-        {
-            string line = "Exception: " + (exception == null ? "Null" : exception.GetType().Name + ": " + exception.Message);
-            Engine.Print(line);
-            Engine.Errors.Add(line);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f)
-        {
-        }
-
-        public static bool isDebugBuild
-        {
-            get { return false; }
         }
     }
 }

@@ -8,33 +8,21 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static float dpi { get { return 0f; } }
     }
 
     /// <summary>Looks along its transform's forward, with its transform's up as up.</summary>
     public class Camera : Behaviour
     {
-        private float? m_Aspect;
-
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 
-        /// <summary>Width over height; from Screen unless set.</summary>
+        /// <summary>Width over height, from Screen.</summary>
         public float aspect
         {
-            get { return m_Aspect ?? (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = null;
+            get { return (float)Screen.width / Screen.height; }
         }
 
         public int pixelWidth { get { return Screen.width; } }
@@ -54,11 +42,6 @@ namespace UnityEngine
                 }
                 return null;
             }
-        }
-
-        public static Camera current
-        {
-            get { return main; }
         }
 
         private Vector3 ToView(Vector3 world)
@@ -108,11 +91,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)

@@ -1,7 +1,5 @@
 // Plain stand-in for the Unity engine (no rendering, no audio): Component (a part of a GameObject, with
 // the Unity 4 shortcut properties) and Behaviour (a component with an enabled flag).
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -43,11 +41,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_GameObject.tag == tag;
-        }
-
         /// <summary>Resets the engine's link state of a copy made by Instantiate.</summary>
         internal virtual void ResetCloneState()
         {
@@ -64,99 +57,12 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         // ---- Components of the same GameObject ----
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
 
         public T GetComponent<T>()
         {
             return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(string type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_GameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return m_GameObject.GetComponentInChildren(type);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return m_GameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.BroadcastMessage(methodName, null, options);
         }
     }
 
@@ -185,11 +91,6 @@ namespace UnityEngine
                     Engine.SyncComponent(this);
                 }
             }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && !ReferenceEquals(m_GameObject, null) && m_GameObject.m_ActiveInHierarchy && !m_Destroyed; }
         }
 
         internal override void ResetCloneState()

@@ -23,11 +23,8 @@ namespace UnityEngine
             set { s_Out = value; }
         }
 
-        /// <summary>Every exception a message threw and every Debug.LogError / LogException line.</summary>
+        /// <summary>Every exception a message threw and every Debug.LogError line.</summary>
         public static List<string> Errors { get; } = new List<string>();
-
-        /// <summary>The last exception thrown by a message (for its stack trace).</summary>
-        public static Exception LastException { get; private set; }
 
         public static void Print(string line)
         {
@@ -43,11 +40,9 @@ namespace UnityEngine
         // ---- Time ----
 
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static float s_DeltaTime = FrameStep;
         internal static float s_UnscaledDeltaTime = FrameStep;
         internal static float s_TimeScale = 1f;
-        internal static double s_LevelLoadTime;
 
         // ---- Objects ----
 
@@ -62,7 +57,6 @@ namespace UnityEngine
         internal static readonly List<Camera> s_Cameras = new List<Camera>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<Object> s_PendingDestroy = new List<Object>();
-        private static readonly List<KeyValuePair<double, Object>> s_TimedDestroy = new List<KeyValuePair<double, Object>>();
         private static readonly List<LaterAction> s_Later = new List<LaterAction>();
         private static long s_NextSeq;
         private static bool s_NeedsCompact;
@@ -77,7 +71,6 @@ namespace UnityEngine
         public static string ActiveScene { get; private set; }
 
         private static string s_PrefsPath;
-        private static string s_ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         private struct LaterAction
         {
@@ -113,11 +106,6 @@ namespace UnityEngine
             return op;
         }
 
-        internal static bool IsLoadingScene
-        {
-            get { return s_PendingScene != null; }
-        }
-
         /// <summary>Destroys every root not kept by DontDestroyOnLoad, then runs the scene's builder.</summary>
         public static void LoadSceneNow(string name)
         {
@@ -136,7 +124,6 @@ namespace UnityEngine
             }
             Compact();
             ActiveScene = name;
-            s_LevelLoadTime = s_Time;
             build();
         }
 
@@ -192,7 +179,6 @@ namespace UnityEngine
             s_Cameras.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            s_TimedDestroy.Clear();
             s_Later.Clear();
             s_Scenes.Clear();
             s_PendingScene = null;
@@ -201,11 +187,8 @@ namespace UnityEngine
             Physics.ResetTriggers();
             Input.ResetState();
             Errors.Clear();
-            LastException = null;
             FrameCount = 0;
             s_Time = 0;
-            s_UnscaledTime = 0;
-            s_LevelLoadTime = 0;
             s_TimeScale = 1f;
             s_DeltaTime = FrameStep;
             s_UnscaledDeltaTime = FrameStep;
@@ -221,14 +204,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs action at the start of the Update phase (step 3) `frames` frames later.</summary>
-        public static void Later(Action action, int frames = 1)
+        /// <summary>Runs action at the start of the Update phase (step 3) of the next frame.</summary>
+        public static void Later(Action action)
         {
             if (action == null)
             {
                 return;
             }
-            s_Later.Add(new LaterAction { Due = FrameCount + Math.Max(frames, 0), Action = action });
+            s_Later.Add(new LaterAction { Due = FrameCount + 1, Action = action });
         }
 
         /// <summary>The PlayerPrefs file; setting it loads that file (missing file = empty prefs). null = in memory only.</summary>
@@ -242,11 +225,7 @@ namespace UnityEngine
             }
         }
 
-        public static string ResourcesPath
-        {
-            get { return s_ResourcesPath; }
-            set { s_ResourcesPath = value; }
-        }
+        public static string ResourcesPath { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static void SetSeed(int seed)
         {
@@ -261,13 +240,7 @@ namespace UnityEngine
         /// <summary>Next frame: Input.mousePosition = screenPosition and GetMouseButtonUp(0) true for that frame.</summary>
         public static void MouseUp(Vector3 screenPosition)
         {
-            Input.QueueMouse(0, false, screenPosition);
-        }
-
-        /// <summary>Next frame: Input.mousePosition = screenPosition, button 0 held, GetMouseButtonDown(0) true for that frame.</summary>
-        public static void MouseDown(Vector3 screenPosition)
-        {
-            Input.QueueMouse(0, true, screenPosition);
+            Input.QueueMouseUp(screenPosition);
         }
 
         /// <summary>Sends the message to every script of every active object (disabled scripts too), in creation order.</summary>
@@ -308,7 +281,6 @@ namespace UnityEngine
                 s_UnscaledDeltaTime = FrameStep;
                 s_DeltaTime = FrameStep * s_TimeScale;
                 s_Time += s_DeltaTime;
-                s_UnscaledTime += FrameStep;
                 Input.BeginFrame();
 
                 // (2) Start
@@ -483,22 +455,6 @@ namespace UnityEngine
 
         private static void RunDestroys()
         {
-            if (s_TimedDestroy.Count > 0)
-            {
-                for (int i = 0; i < s_TimedDestroy.Count; i++)
-                {
-                    if (s_TimedDestroy[i].Key <= s_Time + 1e-6)
-                    {
-                        Object o = s_TimedDestroy[i].Value;
-                        s_TimedDestroy.RemoveAt(i);
-                        i--;
-                        if (!s_PendingDestroy.Contains(o))
-                        {
-                            s_PendingDestroy.Add(o);
-                        }
-                    }
-                }
-            }
             while (s_PendingDestroy.Count > 0)
             {
                 Object[] batch = s_PendingDestroy.ToArray();
@@ -767,7 +723,6 @@ namespace UnityEngine
             {
                 e = e.InnerException;
             }
-            LastException = e;
             string line = "Exception in " + typeName + "." + message + ": " + e.Message;
             Print(line);
             Errors.Add(line);
@@ -997,15 +952,10 @@ namespace UnityEngine
         // Destroy
         // =====================================================================
 
-        internal static void DestroyLater(Object obj, double delay)
+        internal static void DestroyLater(Object obj)
         {
             if (Object.IsNull(obj))
             {
-                return;
-            }
-            if (delay > 0)
-            {
-                s_TimedDestroy.Add(new KeyValuePair<double, Object>(s_Time + delay, obj));
                 return;
             }
             if (!s_PendingDestroy.Contains(obj))

@@ -8,17 +8,9 @@ namespace UnityEngine
     public enum PrimitiveType
     {
         Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
         Cube = 3,
         Plane = 4,
         Quad = 5,
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1,
     }
 
     public sealed class GameObject : Object
@@ -33,10 +25,6 @@ namespace UnityEngine
         private string m_Tag = "Untagged";
         private int m_Layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>A new active root object with a Transform, tag "Untagged", layer 0.</summary>
         public GameObject(string name)
         {
@@ -44,14 +32,6 @@ namespace UnityEngine
             Engine.RegisterObject(this);
             Attach(new Transform());
             m_ActiveInHierarchy = true;
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         /// <summary>For Instantiate: no Transform yet, not active in hierarchy until the clone is complete.</summary>
@@ -94,16 +74,9 @@ namespace UnityEngine
             set { m_Layer = value; }
         }
 
-        public bool isStatic { get; set; }
-
         public Transform transform
         {
             get { return m_Transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
         }
 
         public bool activeSelf
@@ -126,20 +99,10 @@ namespace UnityEngine
             Engine.RefreshActive(this);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         // ---- Unity 4 shortcuts ----
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         // ---- Components ----
 
@@ -164,12 +127,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                Type required = req.m_Type0;
+                if (required != null && !required.IsAbstract && GetComponent(required) == null)
                 {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(required);
                 }
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -208,32 +169,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        /// <summary>By class name.</summary>
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
         }
 
         public T[] GetComponents<T>()
@@ -282,19 +217,6 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(false);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> found = new List<Component>();
-            foreach (Component c in GetComponentsInChildren<Component>(includeInactive))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    found.Add(c);
-                }
-            }
-            return found.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             if (includeInactive || m_ActiveInHierarchy)
@@ -324,108 +246,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (Component c in GetComponentsInChildren<Component>(false))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>The first component of type T on this object or an ancestor (active objects only unless includeInactive).</summary>
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                GameObject go = t.m_GameObject;
-                if (includeInactive || go.m_ActiveInHierarchy)
-                {
-                    T found = go.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return GetComponentInParent<T>(false);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                if (t.m_GameObject.m_ActiveInHierarchy)
-                {
-                    Component found = t.m_GameObject.GetComponent(type);
-                    if (!ReferenceEquals(found, null))
-                    {
-                        return found;
-                    }
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                if (includeInactive || t.m_GameObject.m_ActiveInHierarchy)
-                {
-                    t.m_GameObject.CollectOwn(found);
-                }
-            }
-            return found.ToArray();
-        }
-
-        // ---- Messages ----
-
-        /// <summary>Calls the method of that name on every script of this (active) object.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Engine.SendMessage(this, methodName, value == null ? null : new[] { value }) && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        /// <summary>Calls the method of that name on every script of this object and of its active descendants.</summary>
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            object[] args = value == null ? null : new[] { value };
-            List<GameObject> objects = new List<GameObject>();
-            Engine.CollectTree(this, objects);
-            foreach (GameObject go in objects)
-            {
-                received |= Engine.SendMessage(go, methodName, args);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver && m_ActiveInHierarchy)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         // ---- Find ----
@@ -482,11 +302,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> found = new List<GameObject>();
@@ -508,8 +323,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(type.ToString());
             MeshFilter filter = go.AddComponent<MeshFilter>();
-            filter.sharedMesh = new Mesh();
-            filter.sharedMesh.name = type.ToString();
+            filter.mesh.name = type.ToString();
             MeshRenderer renderer = go.AddComponent<MeshRenderer>();
             renderer.sharedMaterial = new Material("Default-Material");
             switch (type)
@@ -525,9 +339,6 @@ namespace UnityEngine
                     break;
                 case PrimitiveType.Quad:
                     go.AddComponent<BoxCollider>().size = new Vector3(1f, 1f, 0f);
-                    break;
-                default:
-                    go.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
                     break;
             }
             return go;

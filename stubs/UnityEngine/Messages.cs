@@ -140,24 +140,12 @@ namespace UnityEngine
             return withoutParameters == null ? null : MessageMethod.Get(withoutParameters);
         }
 
-        /// <summary>The method StartCoroutine(string) runs: returns IEnumerator, no parameter or one.</summary>
-        public MethodInfo FindCoroutine(string name, bool withArgument)
+        /// <summary>The method StartCoroutine(string) runs: returns IEnumerator, no parameter.</summary>
+        public MethodInfo FindCoroutine(string name)
         {
             foreach (MethodInfo m in AllNamed(name))
             {
-                if (!typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-                {
-                    continue;
-                }
-                int count = m.GetParameters().Length;
-                if (count == (withArgument ? 1 : 0))
-                {
-                    return m;
-                }
-            }
-            foreach (MethodInfo m in AllNamed(name))
-            {
-                if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length <= 1)
+                if (typeof(IEnumerator).IsAssignableFrom(m.ReturnType) && m.GetParameters().Length == 0)
                 {
                     return m;
                 }

@@ -24,11 +24,6 @@ namespace UnityEngine
             m_Coroutines = null;
         }
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         /// <summary>Starts a coroutine; it runs at once up to its first yield.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -39,26 +34,11 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
-        }
-
         /// <summary>Starts the coroutine method of that name (it can be stopped by the same name).</summary>
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null, false);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            return StartCoroutine(methodName, value, true);
-        }
-
-        private Coroutine StartCoroutine(string methodName, object value, bool withArgument)
-        {
             ScriptType script = m_Script ?? ScriptType.Get(GetType());
-            MethodInfo m = script.FindCoroutine(methodName, withArgument);
+            MethodInfo m = script.FindCoroutine(methodName);
             if (m == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -68,11 +48,10 @@ namespace UnityEngine
             {
                 return null;
             }
-            object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
             IEnumerator routine;
             try
             {
-                routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, args, null);
+                routine = (IEnumerator)m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
             catch (Exception e)
             {
@@ -112,29 +91,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (m_Coroutines == null || routine == null)
-            {
-                return;
-            }
-            foreach (Coroutine c in m_Coroutines.ToArray())
-            {
-                if (ReferenceEquals(c.m_Root, routine))
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             if (m_Coroutines == null)
@@ -169,11 +125,6 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Resumes on the next frame (FixedUpdate runs once a frame here).</summary>
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     /// <summary>A scene load requested by Application.LoadLevelAsync; isDone once the load has happened.</summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -183,15 +134,6 @@ namespace UnityEngine
         {
             get { return m_IsDone; }
         }
-
-        public float progress
-        {
-            get { return m_IsDone ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
     }
 
     /// <summary>A running coroutine: a stack of enumerators (nested IEnumerator yields run as children).</summary>

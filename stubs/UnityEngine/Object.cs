@@ -27,11 +27,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other);
@@ -40,11 +35,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return m_InstanceId;
-        }
-
-        public override string ToString()
-        {
-            return m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
         }
 
         internal static bool IsNull(Object o)
@@ -84,24 +74,9 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original)
+        public static GameObject Instantiate(GameObject original)
         {
-            return Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, true, position, rotation);
+            return Cloner.Instantiate(original);
         }
 
         // ---- Destroy ----
@@ -109,21 +84,10 @@ namespace UnityEngine
         /// <summary>Destroys the object at the end of the frame (a GameObject with its whole hierarchy).</summary>
         public static void Destroy(Object obj)
         {
-            Engine.DestroyLater(obj, -1.0);
-        }
-
-        /// <summary>Destroys the object t seconds (scaled time) later, at the end of that frame.</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.DestroyLater(obj, t);
+            Engine.DestroyLater(obj);
         }
 
         public static void DestroyImmediate(Object obj)
-        {
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
         {
             Engine.DestroyNow(obj);
         }
@@ -155,26 +119,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Engine.FindObjects(type)).ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
-            foreach (Object o in Engine.FindObjects(typeof(T)))
-            {
-                found.Add((T)o);
-            }
-            return found.ToArray();
-        }
     }
 
     /// <summary>Instantiate: a deep copy of a whole hierarchy, with references inside it remapped to the copies.</summary>
@@ -182,22 +126,12 @@ namespace UnityEngine
     {
         private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        public static Object Instantiate(Object original, bool setPose, Vector3 position, Quaternion rotation)
+        public static GameObject Instantiate(GameObject source)
         {
-            if (Object.IsNull(original))
+            if (Object.IsNull(source))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            GameObject source = original as GameObject;
-            if (ReferenceEquals(source, null) && original is Component)
-            {
-                source = ((Component)original).m_GameObject;
-            }
-            if (ReferenceEquals(source, null))
-            {
-                return CloneAsset(original);
-            }
-
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> clones = new List<Component>();
             GameObject root = CloneTree(source, null, map, clones);
@@ -207,37 +141,10 @@ namespace UnityEngine
                 RemapFields(c, map);
             }
             Transform t = root.m_Transform;
-            if (setPose)
-            {
-                t.m_LocalPosition = position;
-                t.m_LocalRotation = Quaternion.Normalize(rotation);
-            }
-            else
-            {
-                t.m_LocalPosition = source.m_Transform.position;
-                t.m_LocalRotation = source.m_Transform.rotation;
-            }
+            t.m_LocalPosition = source.m_Transform.position;
+            t.m_LocalRotation = source.m_Transform.rotation;
             Engine.RefreshActive(root);
-            return map[original];
-        }
-
-        private static Object CloneAsset(Object original)
-        {
-            Object copy;
-            if (original is Material)
-            {
-                copy = new Material((Material)original);
-            }
-            else if (original is Mesh)
-            {
-                copy = ((Mesh)original).Copy();
-            }
-            else
-            {
-                copy = original.CloneRaw();
-            }
-            copy.name = original.name + "(Clone)";
-            return copy;
+            return root;
         }
 
         private static GameObject CloneTree(GameObject source, GameObject parent, Dictionary<Object, Object> map, List<Component> clones)

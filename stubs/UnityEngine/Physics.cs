@@ -15,19 +15,6 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        public bool isTrigger { get; set; }
-
-        public Rigidbody attachedRigidbody
-        {
-            get { return GetComponentInParent<Rigidbody>(); }
-        }
-
-        /// <summary>The world-space axis-aligned box around the collider.</summary>
-        public Bounds bounds
-        {
-            get { return WorldBounds(); }
-        }
-
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             return WorldBounds().ClosestPoint(position);
@@ -38,15 +25,13 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float distance;
-            Vector3 normal;
-            if (ReferenceEquals(m_GameObject, null) || !RaycastShape(ray, out distance, out normal) || distance > maxDistance)
+            if (ReferenceEquals(m_GameObject, null) || !RaycastShape(ray, out distance) || distance > maxDistance)
             {
                 return false;
             }
             hitInfo.m_Collider = this;
             hitInfo.m_Distance = distance;
             hitInfo.m_Point = ray.GetPoint(distance);
-            hitInfo.m_Normal = normal;
             return true;
         }
 
@@ -71,10 +56,9 @@ namespace UnityEngine
             worldRadius = -1f;
         }
 
-        internal virtual bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+        internal virtual bool RaycastShape(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             return false;
         }
 
@@ -88,7 +72,7 @@ namespace UnityEngine
     {
         public float radius { get; set; } = 0.5f;
 
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
 
         internal Vector3 WorldCenter
         {
@@ -122,10 +106,9 @@ namespace UnityEngine
             max = new Vector3(c.x + r, c.y + r, c.z + r);
         }
 
-        internal override bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+        internal override bool RaycastShape(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 c = WorldCenter;
             float r = WorldRadius;
             Vector3 oc = ray.origin - c;
@@ -146,7 +129,6 @@ namespace UnityEngine
                 return false;
             }
             distance = t;
-            normal = (ray.GetPoint(t) - c).normalized;
             return true;
         }
     }
@@ -155,7 +137,7 @@ namespace UnityEngine
     {
         public Vector3 size { get; set; } = Vector3.one;
 
-        public Vector3 center { get; set; }
+        public Vector3 center { get; }
 
         internal Vector3 WorldCenter
         {
@@ -199,18 +181,15 @@ namespace UnityEngine
             return c + q * clamped;
         }
 
-        internal override bool RaycastShape(Ray ray, out float distance, out Vector3 normal)
+        internal override bool RaycastShape(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
-            Quaternion q = transform.rotation;
-            Quaternion inv = Quaternion.Inverse(q);
+            Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 he = WorldHalfExtents;
             Vector3 o = inv * (ray.origin - WorldCenter);
             Vector3 d = inv * ray.direction;
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             int axisHit = -1;
-            float sign = 0f;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-9f)
@@ -223,19 +202,16 @@ namespace UnityEngine
                 }
                 float t1 = (-he[i] - o[i]) / d[i];
                 float t2 = (he[i] - o[i]) / d[i];
-                float s = -1f;
                 if (t1 > t2)
                 {
                     float tmp = t1;
                     t1 = t2;
                     t2 = tmp;
-                    s = 1f;
                 }
                 if (t1 > tMin)
                 {
                     tMin = t1;
                     axisHit = i;
-                    sign = s;
                 }
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax)
@@ -248,9 +224,6 @@ namespace UnityEngine
                 return false;
             }
             distance = tMin;
-            Vector3 n = Vector3.zero;
-            n[axisHit] = sign;
-            normal = q * n;
             return true;
         }
     }
@@ -259,34 +232,24 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool freezeRotation { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
+        // Every layer but 2 (Ignore Raycast).
+        private const int DefaultRaycastLayers = -5;
 
         private static List<(Collider Key, Collider Value)> s_Pairs = new List<(Collider Key, Collider Value)>();
         private static HashSet<(Collider Key, Collider Value)> s_PairSet = new HashSet<(Collider Key, Collider Value)>();
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
         /// <summary>The nearest hit among the enabled colliders on active objects.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             bool found = false;
             foreach (Collider c in Engine.s_Colliders.ToArray())
             {
-                if (!c.IsLive || (layerMask & (1 << c.m_GameObject.layer)) == 0)
+                if (!c.IsLive || (DefaultRaycastLayers & (1 << c.m_GameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -298,23 +261,6 @@ namespace UnityEngine
                 }
             }
             return found;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
         }
 
         internal static void ResetTriggers()

@@ -1,6 +1,6 @@
 // Plain stand-in for the Unity engine (no rendering, no audio): PlayerPrefs, kept in memory and saved
 // to the text file Engine.PrefsPath. File format: a header line, then one key a line:
-// "<type>\t<key>\t<value>" with type i (int), f (float) or s (string); key and value are escaped
+// "<type>\t<key>\t<value>" with type f (float) or s (string); key and value are escaped
 // (\\ \t \n \r) so that any string, JSON and newlines included, round-trips.
 using System;
 using System.Collections.Generic;
@@ -44,13 +44,6 @@ namespace UnityEngine
                 string value = Unescape(parts[2]);
                 switch (parts[0])
                 {
-                    case "i":
-                        int i;
-                        if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
-                        {
-                            s_Values[key] = i;
-                        }
-                        break;
                     case "f":
                         float f;
                         if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
@@ -121,12 +114,7 @@ namespace UnityEngine
             {
                 object v = s_Values[key];
                 string type, text;
-                if (v is int)
-                {
-                    type = "i";
-                    text = ((int)v).ToString(CultureInfo.InvariantCulture);
-                }
-                else if (v is float)
+                if (v is float)
                 {
                     type = "f";
                     text = ((float)v).ToString("R", CultureInfo.InvariantCulture);
@@ -151,35 +139,6 @@ namespace UnityEngine
             return key != null && s_Values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (key != null)
-            {
-                s_Values.Remove(key);
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            s_Values.Clear();
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            s_Values[key] = value;
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            object v;
-            return key != null && s_Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-        }
-
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static void SetFloat(string key, float value)
         {
             s_Values[key] = value;
@@ -189,11 +148,6 @@ namespace UnityEngine
         {
             object v;
             return key != null && s_Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
         }
 
         public static void SetString(string key, string value)

@@ -6,23 +6,14 @@ namespace UnityEngine
     {
         private static ulong s0;
         private static ulong s1;
-        private static int currentSeed;
 
         static Random()
         {
             InitState(1);
         }
 
-        /// <summary>Unity 4 seed property; setting it reseeds.</summary>
-        public static int seed
-        {
-            get { return currentSeed; }
-            set { InitState(value); }
-        }
-
         public static void InitState(int newSeed)
         {
-            currentSeed = newSeed;
             ulong z = (ulong)(uint)newSeed;
             s0 = SplitMix(ref z);
             s1 = SplitMix(ref z);
@@ -111,21 +102,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f)
-                    {
-                        return v;
-                    }
-                }
-            }
-        }
-
         /// <summary>A uniformly distributed random rotation.</summary>
         public static Quaternion rotation
         {
@@ -137,11 +113,6 @@ namespace UnityEngine
                 return new Quaternion((float)(a * System.Math.Sin(t2)), (float)(a * System.Math.Cos(t2)),
                     (float)(b * System.Math.Sin(t3)), (float)(b * System.Math.Cos(t3)));
             }
-        }
-
-        public static Quaternion rotationUniform
-        {
-            get { return rotation; }
         }
     }
 }

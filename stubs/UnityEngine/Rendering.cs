@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine (no rendering, no audio): Renderer, MeshRenderer, MeshFilter, Mesh,
 // Material, Texture, Texture2D, TextureFormat and Rendering.RenderQueue. They hold data; nothing is drawn.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
@@ -62,24 +61,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return Object.IsNull(m_Material) ? new Material[0] : new[] { m_Material }; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public bool isVisible
-        {
-            get { return m_Visible; }
-        }
-
-        public int sortingOrder { get; set; }
-
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
-
         internal override void ResetCloneState()
         {
             base.ResetCloneState();
@@ -109,18 +90,11 @@ namespace UnityEngine
             }
             set { m_Mesh = value; }
         }
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; }
-        }
     }
 
     public sealed class Mesh : Object
     {
         private Vector3[] m_Vertices = new Vector3[0];
-        private Vector3[] m_Normals = new Vector3[0];
         private Vector2[] m_Uv = new Vector2[0];
         private Color[] m_Colors = new Color[0];
         private int[] m_Triangles = new int[0];
@@ -128,19 +102,6 @@ namespace UnityEngine
         public Mesh()
         {
             name = "";
-        }
-
-        internal Mesh Copy()
-        {
-            Mesh m = new Mesh();
-            m.name = name;
-            m.m_Vertices = (Vector3[])m_Vertices.Clone();
-            m.m_Normals = (Vector3[])m_Normals.Clone();
-            m.m_Uv = (Vector2[])m_Uv.Clone();
-            m.m_Colors = (Color[])m_Colors.Clone();
-            m.m_Triangles = (int[])m_Triangles.Clone();
-            m.bounds = bounds;
-            return m;
         }
 
         private static T[] CopyOf<T>(T[] array)
@@ -152,12 +113,6 @@ namespace UnityEngine
         {
             get { return CopyOf(m_Vertices); }
             set { m_Vertices = CopyOf(value); }
-        }
-
-        public Vector3[] normals
-        {
-            get { return CopyOf(m_Normals); }
-            set { m_Normals = CopyOf(value); }
         }
 
         public Vector2[] uv
@@ -178,95 +133,40 @@ namespace UnityEngine
             set { m_Triangles = CopyOf(value); }
         }
 
-        public int vertexCount
-        {
-            get { return m_Vertices.Length; }
-        }
-
-        public Bounds bounds { get; set; }
-
         public void Clear()
         {
             m_Vertices = new Vector3[0];
-            m_Normals = new Vector3[0];
             m_Uv = new Vector2[0];
             m_Colors = new Color[0];
             m_Triangles = new int[0];
         }
 
-        public void Clear(bool keepVertexLayout)
-        {
-            Clear();
-        }
-
-        public void MarkDynamic()
-        {
-        }
-
+        /// <summary>Does nothing: nothing reads bounds.</summary>
         public void RecalculateBounds()
         {
-            if (m_Vertices.Length == 0)
-            {
-                bounds = new Bounds(Vector3.zero, Vector3.zero);
-                return;
-            }
-            Vector3 lo = m_Vertices[0], hi = m_Vertices[0];
-            foreach (Vector3 v in m_Vertices)
-            {
-                lo = Vector3.Min(lo, v);
-                hi = Vector3.Max(hi, v);
-            }
-            Bounds b = new Bounds();
-            b.SetMinMax(lo, hi);
-            bounds = b;
         }
 
-        /// <summary>Each vertex normal is the normalized sum of the normals of the triangles using it.</summary>
+        /// <summary>Does nothing: nothing reads normals.</summary>
         public void RecalculateNormals()
         {
-            Vector3[] normals = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-            {
-                int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-                if (a < 0 || b < 0 || c < 0 || a >= normals.Length || b >= normals.Length || c >= normals.Length)
-                {
-                    continue;
-                }
-                Vector3 n = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                normals[a] += n;
-                normals[b] += n;
-                normals[c] += n;
-            }
-            for (int i = 0; i < normals.Length; i++)
-            {
-                normals[i] = normals[i].normalized;
-            }
-            m_Normals = normals;
         }
     }
 
-    /// <summary>Named colour, float and texture properties; unknown colours read as white, unknown floats as 0.</summary>
+    /// <summary>Named colour and float properties; unknown colours read as white, unknown floats as 0.</summary>
     public class Material : Object
     {
         private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
         private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 
         public Material(string name)
         {
             this.name = name ?? "";
-            renderQueue = (int)Rendering.RenderQueue.Geometry;
         }
 
         /// <summary>A copy of source's name and properties.</summary>
         public Material(Material source)
         {
             name = source.name;
-            CopyPropertiesFromMaterial(source);
-        }
-
-        public void CopyPropertiesFromMaterial(Material source)
-        {
             foreach (KeyValuePair<string, Color> p in source.m_Colors)
             {
                 m_Colors[p.Key] = p.Value;
@@ -275,20 +175,8 @@ namespace UnityEngine
             {
                 m_Floats[p.Key] = p.Value;
             }
-            foreach (KeyValuePair<string, Texture> p in source.m_Textures)
-            {
-                m_Textures[p.Key] = p.Value;
-            }
-            renderQueue = source.renderQueue;
-            mainTextureOffset = source.mainTextureOffset;
-            mainTextureScale = source.mainTextureScale;
+            mainTexture = source.mainTexture;
         }
-
-        public int renderQueue { get; set; }
-
-        public Vector2 mainTextureOffset { get; set; }
-
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
 
         /// <summary>The "_Color" property.</summary>
         public Color color
@@ -297,17 +185,7 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        /// <summary>The "_MainTex" property.</summary>
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return propertyName != null && (m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Textures.ContainsKey(propertyName));
-        }
+        public Texture mainTexture { get; set; }
 
         public Color GetColor(string propertyName)
         {
@@ -330,75 +208,29 @@ namespace UnityEngine
         {
             m_Floats[propertyName] = value;
         }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
-        }
-
-        public void SetInt(string propertyName, int value)
-        {
-            SetFloat(propertyName, value);
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return m_Textures.TryGetValue(propertyName, out t) ? t : null;
-        }
-
-        public void SetTexture(string propertyName, Texture texture)
-        {
-            m_Textures[propertyName] = texture;
-        }
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
-    /// <summary>Size only: ReadPixels and Apply do nothing.</summary>
+    /// <summary>Holds nothing: ReadPixels and Apply do nothing.</summary>
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-            format = TextureFormat.RGBA32;
-        }
-
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
-            this.width = width;
-            this.height = height;
-            this.format = format;
         }
-
-        public TextureFormat format { get; private set; }
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-        }
-
         public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
         {
         }
     }

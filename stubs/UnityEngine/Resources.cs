@@ -1,6 +1,5 @@
 // Plain stand-in for the Unity engine (no rendering, no audio): Resources.Load of text assets, read
 // from the folder Engine.ResourcesPath, and TextAsset.
-using System;
 using System.IO;
 using System.Text;
 
@@ -8,19 +7,11 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        private readonly byte[] m_Bytes;
         private readonly string m_Text;
-
-        public TextAsset(string text)
-        {
-            m_Text = text ?? "";
-            m_Bytes = Encoding.UTF8.GetBytes(m_Text);
-        }
 
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
-            m_Bytes = bytes;
             m_Text = new UTF8Encoding(false).GetString(bytes);
             if (m_Text.Length > 0 && m_Text[0] == '\uFEFF')
             {
@@ -32,53 +23,19 @@ namespace UnityEngine
         {
             get { return m_Text; }
         }
-
-        public byte[] bytes
-        {
-            get { return (byte[])m_Bytes.Clone(); }
-        }
-
-        public override string ToString()
-        {
-            return m_Text;
-        }
     }
 
     public static class Resources
     {
-        private static readonly string[] Extensions = { ".xml", ".txt", ".json", ".bytes" };
-
-        /// <summary>A TextAsset read from Engine.ResourcesPath/path + .xml, .txt, .json or .bytes; null if missing.</summary>
-        public static Object Load(string path)
+        /// <summary>A TextAsset read from Engine.ResourcesPath/path.xml; null if missing or T cannot hold a TextAsset.</summary>
+        public static T Load<T>(string path) where T : Object
         {
-            return Load(path, typeof(Object));
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (path == null || !systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+            string file = Path.Combine(Engine.ResourcesPath, path + ".xml");
+            if (!typeof(T).IsAssignableFrom(typeof(TextAsset)) || !File.Exists(file))
             {
                 return null;
             }
-            string root = Engine.ResourcesPath ?? "";
-            foreach (string ext in Extensions)
-            {
-                string file = Path.Combine(root, path + ext);
-                if (File.Exists(file))
-                {
-                    return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
-                }
-            }
-            return null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
+            return (T)(Object)new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
         }
     }
 }

@@ -4,6 +4,5 @@ namespace Vectrosity
     public enum LineType
     {
         Continuous,
-        Discrete
     }
 }
