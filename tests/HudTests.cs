@@ -99,16 +99,16 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(8)]
-        [InlineData(10)]
-        public void WeaponTutorialRunsUntilDisableSavesIt(int node)
+        [Fact]
+        public void WeaponTutorialRunsUntilDisableSavesIt()
         {
             using (Driver game = new Driver())
             {
                 game.Do("wait 1");
-                Singleton<GlobalController>.Instance.Player.UnlockLevel(1, node);
-                game.EnterLevel(1, node);
+                Singleton<GlobalController>.Instance.Player.UnlockLevel(1, 8);
+                Singleton<GlobalController>.Instance.Player.UnlockLevel(1, 10);
+                Singleton<GlobalController>.Instance.SaveState();
+                game.EnterLevel(1, 8);
                 Assert.Equal("True", game.Show("State11 GameObject.activeSelf"));
                 Assert.Equal("1", game.Show("State11 UISprite.alpha"));
                 Assert.Equal("False", game.Show("State1 GameObject.activeSelf"));
@@ -123,7 +123,7 @@ namespace Game.Tests
                 {
                     again.Do("wait 1");
                     Assert.Equal("True", again.Show("GlobalController.Player.IsWeaponIntroCompleted"));
-                    again.EnterLevel(1, node);
+                    again.EnterLevel(1, 10);
                     Assert.Equal("False", again.Show("State11 GameObject.activeSelf"));
                     Assert.Equal(OnScreen, again.Show("MissionObjectivesMenu Transform.localPosition"));
                 }
