@@ -82,7 +82,6 @@ namespace Host
         public static void Build()
         {
             roots = new List<GameObject>();
-            SelectLevelFromSceneName();
 
             // Spawn points, entry and start: plain tagged transforms, active before GameController.Awake.
             GameObject spawnPoints = Root("SpawnPoints", Vector3.zero);
@@ -103,19 +102,6 @@ namespace Host
             gc.BonusManager = bonusManager;
             gc.EntryPoint = entryPoint.transform;
             gc.StartPoint = startPoint.transform;
-            GlobalController global = Singleton<GlobalController>.Instance;
-            if (global.SelectedZone != null)
-            {
-                gc.ZoneID = global.SelectedZone.ZoneId;
-            }
-            if (global.SelectedLevel != null)
-            {
-                gc.LevelID = global.SelectedLevel.NodeId;
-            }
-            if (global.SelectedShip != null)
-            {
-                gc.SelectedShip = global.SelectedShip.ShipId;
-            }
 
             GameObject mcGo = Root("MissionController", Vector3.zero);
             MissionController mission = mcGo.AddComponent<MissionController>();
@@ -159,36 +145,6 @@ namespace Host
                 root.SetActive(true);
             }
             roots = null;
-        }
-
-        // Level scenes loaded without the menu (e.g. "Level1_3" straight away) still need a
-        // selection: it is taken from the scene name when GlobalController has none.
-        static void SelectLevelFromSceneName()
-        {
-            GlobalController global = Singleton<GlobalController>.Instance;
-            if (global.SelectedLevel != null && global.SelectedZone != null)
-            {
-                return;
-            }
-            string scene = Engine.ActiveScene ?? "";
-            if (!scene.StartsWith("Level"))
-            {
-                return;
-            }
-            string[] parts = scene.Substring(5).Split('_');
-            int zoneId;
-            int nodeId;
-            if (parts.Length != 2 || !int.TryParse(parts[0], out zoneId) || !int.TryParse(parts[1], out nodeId))
-            {
-                return;
-            }
-            LevelZone zone = global.GetLevelZone(zoneId);
-            if (zone == null)
-            {
-                return;
-            }
-            global.SelectedZone = zone;
-            global.SelectedLevel = zone.GetLevelNode(nodeId);
         }
 
         // A root object, inactive at once; activated at the end of Build.

@@ -202,19 +202,8 @@ namespace Host
             pickup.AddComponent<Pickup>();
             pickups.AddPrefab(pickup.transform);
 
-            GameObject energy = Template("EnergyPickup", "EnergyPickup");
-            Visual(energy, "EnergyPickup");
-            energy.AddComponent<EnergyPickup>();
-            Sphere(energy, 1f);
-            SpinningModel(energy, "EnergyPickupModel");
-            pickups.AddPrefab(energy.transform);
-
-            GameObject warp = Template("WarpEnergyPickup", "WarpEnergyPickup");
-            Visual(warp, "WarpEnergyPickup");
-            warp.AddComponent<WarpEnergyPickup>();
-            Sphere(warp, 1f);
-            SpinningModel(warp, "WarpEnergyPickupModel");
-            pickups.AddPrefab(warp.transform);
+            pickups.AddPrefab(BonusPickup<EnergyPickup>("EnergyPickup"));
+            pickups.AddPrefab(BonusPickup<WarpEnergyPickup>("WarpEnergyPickup"));
 
             pickups.AddPrefab(Template("PickupGlow", null).transform);
 
@@ -266,11 +255,17 @@ namespace Host
             return go;
         }
 
-        static void SpinningModel(GameObject parent, string name)
+        // An energy or warp pickup template: its script, a trigger sphere and a spinning model, tagged with its name.
+        static Transform BonusPickup<T>(string name) where T : Component
         {
-            GameObject model = Child(parent, name);
-            Visual(model, name);
+            GameObject go = Template(name, name);
+            Visual(go, name);
+            go.AddComponent<T>();
+            Sphere(go, 1f);
+            GameObject model = Child(go, name + "Model");
+            Visual(model, name + "Model");
             model.AddComponent<PickupSpin>();
+            return go.transform;
         }
 
         static GameObject Projectile(string name, LaserType type)

@@ -152,17 +152,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in s_Objects)
             {
-                go.m_Destroyed = true;
-                go.m_ActiveInHierarchy = false;
-                foreach (Component c in go.m_Components)
-                {
-                    c.m_Destroyed = true;
-                    Behaviour b = c as Behaviour;
-                    if (!ReferenceEquals(b, null))
-                    {
-                        b.m_EnableSent = false;
-                    }
-                }
+                MarkDestroyed(go);
             }
             foreach (Coroutine co in s_Coroutines)
             {
@@ -1060,24 +1050,33 @@ namespace UnityEngine
             CollectTree(go, tree);
             foreach (GameObject g in tree)
             {
-                g.m_Destroyed = true;
-                g.m_ActiveInHierarchy = false;
+                MarkDestroyed(g);
                 foreach (Component c in g.m_Components)
                 {
-                    c.m_Destroyed = true;
-                    Behaviour b = c as Behaviour;
-                    if (!ReferenceEquals(b, null))
-                    {
-                        b.m_EnableSent = false;
-                    }
                     MonoBehaviour script = c as MonoBehaviour;
-                    if (!ReferenceEquals(script, null) && script.m_Coroutines != null)
+                    if (!ReferenceEquals(script, null))
                     {
                         script.StopAllCoroutines();
                     }
                 }
             }
             s_NeedsCompact = true;
+        }
+
+        /// <summary>The object and its components read as destroyed (Unity null) and inactive.</summary>
+        private static void MarkDestroyed(GameObject go)
+        {
+            go.m_Destroyed = true;
+            go.m_ActiveInHierarchy = false;
+            foreach (Component c in go.m_Components)
+            {
+                c.m_Destroyed = true;
+                Behaviour b = c as Behaviour;
+                if (!ReferenceEquals(b, null))
+                {
+                    b.m_EnableSent = false;
+                }
+            }
         }
     }
 }
