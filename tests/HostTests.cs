@@ -106,33 +106,25 @@ namespace Game.Tests
         [Fact]
         public void RestartedHostOnTheSamePrefsShowsTheSameProgress()
         {
-            string prefs = Path.Combine(Path.GetTempPath(), "host-restart-" + Guid.NewGuid().ToString("N") + ".prefs");
-            try
+            using (Driver game = new Driver())
             {
-                using (Driver game = new Driver(prefs))
+                // A won level 1 pays 120 credits and 60 exp; learning skill 1_1 then costs 100 and 50.
+                game.PlayLevel(1, 1);
+                game.Do("set GameController GameController.GameScore 250", "click HUD LevelWin", "wait 5",
+                    "click HUD GoToMenu", "wait 4", "close \"MainMenu Panel\"", "open \"TechTree Panel\"",
+                    "click Skill1_1 ShowSkillInfo", "wait 1", "click \"TechTree Panel\" UnlockSkill");
+                Assert.Equal("20", game.Show("\"MainMenu Panel\" MenuHeader.PlayerCreditsStr"));
+                using (Driver again = new Driver(game.PrefsPath))
                 {
-                    // A won level 1 pays 120 credits and 60 exp; learning skill 1_1 then costs 100 and 50.
-                    game.PlayLevel(1, 1);
-                    game.Do("set GameController GameController.GameScore 250", "click HUD LevelWin", "wait 5",
-                        "click HUD GoToMenu", "wait 4", "close \"MainMenu Panel\"", "open \"TechTree Panel\"",
-                        "click Skill1_1 ShowSkillInfo", "wait 1", "click \"TechTree Panel\" UnlockSkill");
-                    Assert.Equal("20", game.Show("\"MainMenu Panel\" MenuHeader.PlayerCreditsStr"));
-                }
-                using (Driver game = new Driver(prefs))
-                {
-                    game.Do("wait 1");
-                    Assert.Equal("20", game.Show("\"MainMenu Panel\" MenuHeader.PlayerCreditsStr"));
-                    Assert.Equal("10", game.Show("\"MainMenu Panel\" MenuHeader.PlayerExpStr"));
-                    Assert.Equal("250", game.Show("\"MainMenu Panel\" MenuHeader.PlayerScoreStr"));
-                    Assert.Equal("100 <#63f4fd>+20</color>", game.Show("ShipInfo MenuShipInfo.ShipEnergy"));
-                    game.Do("close \"MainMenu Panel\"", "open \"ZoneMap Panel\"", "click \"ZoneMap Panel\" GoToZone1",
+                    again.Do("wait 1");
+                    Assert.Equal("20", again.Show("\"MainMenu Panel\" MenuHeader.PlayerCreditsStr"));
+                    Assert.Equal("10", again.Show("\"MainMenu Panel\" MenuHeader.PlayerExpStr"));
+                    Assert.Equal("250", again.Show("\"MainMenu Panel\" MenuHeader.PlayerScoreStr"));
+                    Assert.Equal("100 <#63f4fd>+20</color>", again.Show("ShipInfo MenuShipInfo.ShipEnergy"));
+                    again.Do("close \"MainMenu Panel\"", "open \"ZoneMap Panel\"", "click \"ZoneMap Panel\" GoToZone1",
                         "wait 2", "tap Node1_2");
-                    Assert.Equal("<#00FF00>Unlocked</color>", game.Show("\"ZoneMap Panel\" MenuZonesManager.SelectedNodeStatus"));
+                    Assert.Equal("<#00FF00>Unlocked</color>", again.Show("\"ZoneMap Panel\" MenuZonesManager.SelectedNodeStatus"));
                 }
-            }
-            finally
-            {
-                File.Delete(prefs);
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -294,34 +293,29 @@ namespace Game.Tests
         [Fact]
         public void Win_FlyingIntoTheGate_ShowsTheAwardThatIsSavedWithBestScoreAndUnlock()
         {
-            string prefs = Path.Combine(Path.GetTempPath(), "level-win-" + Guid.NewGuid().ToString("N") + ".prefs");
-            try
+            using (Driver game = new Driver())
             {
-                string score;
-                LevelNode level;
-                using (Driver game = new Driver(prefs))
-                {
-                    game.PlayLevel(1, 1);
-                    level = Singleton<GlobalController>.Instance.SelectedLevel;
-                    game.Do("set MissionController MissionController.EarnedPickups 4");
-                    CapturePickup(game);
-                    score = game.Show("ScoreLabel UILabel.text");
-                    FlyIntoGate(game);
+                game.PlayLevel(1, 1);
+                LevelNode level = Singleton<GlobalController>.Instance.SelectedLevel;
+                game.Do("set MissionController MissionController.EarnedPickups 4");
+                CapturePickup(game);
+                string score = game.Show("ScoreLabel UILabel.text");
+                FlyIntoGate(game);
 
-                    // New high score with BonusMultiplier 0: the base credits and exp.
-                    Assert.Equal("NEW HIGH SCORE", game.Show("ScoreTitle TextMeshPro.text"));
-                    Assert.Equal(score, game.Show("ScoreNr TextMeshPro.text"));
-                    Assert.Equal(level.Credits.ToString(), game.Show("CreditsNr TextMeshPro.text"));
-                    Assert.Equal(level.Exp.ToString(), game.Show("ExpNr TextMeshPro.text"));
-                    Assert.Equal(level.Credits.ToString(), game.Show("GlobalController.PlayerCredits"));
-                    Assert.Equal(level.Exp.ToString(), game.Show("GlobalController.PlayerExp"));
+                // New high score with BonusMultiplier 0: the base credits and exp.
+                Assert.Equal("NEW HIGH SCORE", game.Show("ScoreTitle TextMeshPro.text"));
+                Assert.Equal(score, game.Show("ScoreNr TextMeshPro.text"));
+                Assert.Equal(level.Credits.ToString(), game.Show("CreditsNr TextMeshPro.text"));
+                Assert.Equal(level.Exp.ToString(), game.Show("ExpNr TextMeshPro.text"));
+                Assert.Equal(level.Credits.ToString(), game.Show("GlobalController.PlayerCredits"));
+                Assert.Equal(level.Exp.ToString(), game.Show("GlobalController.PlayerExp"));
 
-                    game.Do("wait 5");
-                    Assert.Equal("Paused", game.Show("GameController GameController.GameState"));
-                    Assert.Equal(Menu, game.Show("LevelWinMenu Transform.localPosition"));
-                    Assert.Empty(Engine.Errors);
-                }
-                using (Driver again = new Driver(prefs))
+                game.Do("wait 5");
+                Assert.Equal("Paused", game.Show("GameController GameController.GameState"));
+                Assert.Equal(Menu, game.Show("LevelWinMenu Transform.localPosition"));
+                Assert.Empty(Engine.Errors);
+
+                using (Driver again = new Driver(game.PrefsPath))
                 {
                     Player player = Singleton<GlobalController>.Instance.Player;
                     Assert.Equal(level.Credits.ToString(), again.Show("GlobalController.PlayerCredits"));
@@ -330,10 +324,6 @@ namespace Game.Tests
                     Assert.True(player.IsLevelUnlocked(1, 2));
                     Assert.False(player.IsLevelUnlocked(1, 3));
                 }
-            }
-            finally
-            {
-                File.Delete(prefs);
             }
         }
 

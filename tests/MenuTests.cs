@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -60,27 +59,19 @@ namespace Game.Tests
         [Fact]
         public void OptionsSlidersSetVolumesThatARestartedHostKeeps()
         {
-            string prefs = Path.Combine(Path.GetTempPath(), "menu-options-" + System.Guid.NewGuid().ToString("N") + ".prefs");
-            try
+            using (Driver game = new Driver())
             {
-                using (Driver game = new Driver(prefs))
+                game.Do("wait 1", "click \"MainMenu Panel\" ShowOptionsDlg", "set SFXVolume UISlider.value 0.3",
+                    "set MusicVolume UISlider.value 0.6", "click \"MainMenu Panel\" ApplySoundSettings");
+                Assert.Equal("0.3", game.Show("MasterAudio.MasterVolumeLevel"));
+                Assert.Equal("0.6", game.Show("MasterAudio.PlaylistMasterVolume"));
+                using (Driver again = new Driver(game.PrefsPath))
                 {
-                    game.Do("wait 1", "click \"MainMenu Panel\" ShowOptionsDlg", "set SFXVolume UISlider.value 0.3",
-                        "set MusicVolume UISlider.value 0.6", "click \"MainMenu Panel\" ApplySoundSettings");
-                    Assert.Equal("0.3", game.Show("MasterAudio.MasterVolumeLevel"));
-                    Assert.Equal("0.6", game.Show("MasterAudio.PlaylistMasterVolume"));
+                    again.Do("wait 2");
+                    Assert.Equal("0.3", again.Show("MasterAudio.MasterVolumeLevel"));
+                    Assert.Equal("0.6", again.Show("MasterAudio.PlaylistMasterVolume"));
+                    Assert.Equal("0.3", again.Show("SFXVolume UISlider.value"));
                 }
-                using (Driver game = new Driver(prefs))
-                {
-                    game.Do("wait 2");
-                    Assert.Equal("0.3", game.Show("MasterAudio.MasterVolumeLevel"));
-                    Assert.Equal("0.6", game.Show("MasterAudio.PlaylistMasterVolume"));
-                    Assert.Equal("0.3", game.Show("SFXVolume UISlider.value"));
-                }
-            }
-            finally
-            {
-                File.Delete(prefs);
             }
         }
 
