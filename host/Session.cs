@@ -265,12 +265,18 @@ namespace Host
             object owner;
             MemberInfo member;
             ResolveLast(objectName, path, out owner, out member);
+            // Non-public members are written only on the game's own types, never on the stand-ins'.
+            bool ownType = member.DeclaringType.Assembly == typeof(MainMenu).Assembly;
+            if (member is FieldInfo && !((FieldInfo)member).IsPublic && !ownType)
+            {
+                throw new CommandException("no member " + path);
+            }
             Type memberType = MemberType(member);
             object value = ConvertValue(text, memberType);
             PropertyInfo property = member as PropertyInfo;
             if (property != null)
             {
-                if (property.SetMethod == null)
+                if (property.SetMethod == null || (!property.SetMethod.IsPublic && !ownType))
                 {
                     throw new CommandException("member " + path + " cannot be set");
                 }

@@ -396,6 +396,7 @@ public class HUDController : Singleton<HUDController>
             PlaylistController.InstanceByName("PlaylistController").ResumePlaylist();
             CanAct = false;
             HidePauseMenu();
+            Time.timeScale = 1f;
             Singleton<GameController>.Instance.ReplayGame();
             StarGate.GetComponent<SpaceGate>().Init();
 			this.CameraController.ResetCamera();

@@ -455,6 +455,9 @@ namespace Game.Tests
                 Assert.Equal("Playing", game.Show("GameController GameController.GameState"));
                 Assert.Equal("1", game.Show("Time.timeScale"));
                 Assert.Equal(MenuParked, game.Show(menuObject + " Transform.localPosition"));
+                Assert.DoesNotContain("NaN", game.Show("Player Transform.position"));
+                Assert.DoesNotContain("NaN", game.Show("Player PlayerController.CurrentEnergy"));
+                Assert.NotEqual("0", game.Show("EnergyLabel UILabel.text"));
                 Assert.Empty(Engine.Errors);
             }
         }

@@ -93,9 +93,11 @@ namespace Game.Tests
         {
             using (Driver game = Store())
             {
+                string refused = game.Do("set AndroidInAppPurchaseManager.purchasesSucceed true");
                 string credits = Buy(game, 6);
                 string ship = Buy(game, 10);
 
+                Assert.Equal("no member AndroidInAppPurchaseManager.purchasesSucceed", refused.Trim());
                 Assert.Contains("window 4 shown", credits);
                 Assert.Contains("Product Purchase Failed", credits);
                 Assert.Contains("Product Purchase Failed", ship);
