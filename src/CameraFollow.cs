@@ -401,7 +401,7 @@ public class CameraFollow : MonoBehaviour
 	/// </param>
 	public void Follow(GameObject followTarget, bool snap = false)
 	{
-		Follow(followTarget.transform);
+		Follow(followTarget.transform, snap);
 	}
 
 	/// <summary>

@@ -28,7 +28,7 @@ public class EnergyWarningNotification : MonoBehaviour {
 	void LateUpdate () {					
 		// AnimStarted stops the tween and alarm from restarting every frame. An energy value of
 		// exactly 0.3 neither starts nor stops the warning.
-		if(!AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) < 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.GameState == GameState.Playing)
+		if(!AnimStarted && (float)(Singleton<GameController>.Instance.RealPlayer.EnergyPercentage) < 0.3f && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate && Singleton<GameController>.Instance.GameState == GameState.Playing)
 		{
 			AnimStarted = true;
 			StartAnimWarning();  

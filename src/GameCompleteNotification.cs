@@ -27,8 +27,8 @@ public class GameCompleteNotification : MonoBehaviour {
 	
 	// Update is called once per frame
 	void LateUpdate () {					
-		// Starts only once per display, while playing and not dead.
-		if(!AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.GameState == GameState.Playing)
+		// Starts only once per display, while playing and neither dead nor on the gate.
+		if(!AnimStarted && Singleton<GameController>.Instance.GameComplete && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.Dead && Singleton<GameController>.Instance.RealPlayer.PlayerState != PlayerState.OnGate && Singleton<GameController>.Instance.GameState == GameState.Playing)
 		{
 			AnimStarted = true;
 			StartAnimWarning();  

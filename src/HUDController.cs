@@ -404,14 +404,17 @@ public class HUDController : Singleton<HUDController>
     }
 
     /// <summary>
-    /// Unlike PauseGame, this does not check CanAct, so it can start while the pause menu is still
-    /// sliding in.
+    /// Like PauseGame, this checks CanAct, so it is ignored while the pause menu is still sliding
+    /// in or out.
     /// </summary>
     public void UnpauseGame()
     {
-        CanAct = false;
-        HidePauseMenu();
-        PlaylistController.InstanceByName("PlaylistController").ResumePlaylist();
+        if (CanAct)
+        {
+            CanAct = false;
+            HidePauseMenu();
+            PlaylistController.InstanceByName("PlaylistController").ResumePlaylist();
+        }
     }
 
 	void ShowPauseMenu()
@@ -437,8 +440,8 @@ public class HUDController : Singleton<HUDController>
 				var animOffScreen = PauseMenuGO.transform.localPosition + new Vector3(0, -1000, 0);
 				LeanTween.moveLocal(PauseMenuGO, animOffScreen, 0.5f)
 					.setEase(LeanTweenType.easeInOutCubic)
-					.setUseEstimatedTime(true);
-                CanAct = true;
+					.setUseEstimatedTime(true)
+					.setOnComplete(delegate() { CanAct = true; });
 			});
 	}
 

@@ -209,9 +209,10 @@ public class LaserTurret : MonoBehaviour
             if (cTurretEnergy == 0)
             {
                 LockedPlayer = null;
+                LaserTurretState = LaserTurretState.Idle;
                 // Only player lasers make the turret explode and award the bonus; other laser
-                // types drain energy to zero and clear the lock while the turret stays Locked-free
-                // but alive.
+                // types drain energy to zero and clear the lock while the turret stays idle but
+                // alive.
                 switch (LaserType)
                 {
                     case LaserType.PlayerBlue:

@@ -36,8 +36,9 @@ public class MenuZonesManager : MonoBehaviour {
 	public GameObject BackBtn;
 
 	/// <summary>
-	/// Cleared when a camera move starts and set again only by the last slide-in tween
-	/// (ShowZoneSelector or ShowZoneInfoUI), so taps and buttons are ignored mid-transition.
+	/// Cleared when a zone or back button starts a transition and set again only by the last
+	/// slide-in tween (ShowZoneSelector or ShowZoneInfoUI), so taps and buttons are ignored
+	/// mid-transition.
 	/// </summary>
 	private bool CanAct = true;
 
@@ -338,6 +339,7 @@ public class MenuZonesManager : MonoBehaviour {
 	{
 		if (CanAct)
 		{
+			CanAct = false;
 			HideZoneInfoUI();
 			// The 0.4 s wait matches the panel slide-out so the camera starts only after the UI is
 			// gone.
@@ -352,6 +354,7 @@ public class MenuZonesManager : MonoBehaviour {
 		if (CanAct)
 		{
 			MasterAudio.PlaySoundAndForget("Click");
+			CanAct = false;
 			ActiveZone = ZoneOne;
 			HideZoneSelector();
 			LeanTween.delayedCall(0.4f, () => {
@@ -366,6 +369,7 @@ public class MenuZonesManager : MonoBehaviour {
 		if (CanAct && GlobalController.Instance.IsZoneUnlocked(MenuZones.Zone2))
 		{
 			MasterAudio.PlaySoundAndForget("Click");
+			CanAct = false;
 			ActiveZone = ZoneTwo;
 			HideZoneSelector();
 			LeanTween.delayedCall(0.4f, () => {
@@ -381,6 +385,7 @@ public class MenuZonesManager : MonoBehaviour {
 		if (CanAct && GlobalController.Instance.IsZoneUnlocked(MenuZones.Zone3))
 		{
 			MasterAudio.PlaySoundAndForget("Click");
+			CanAct = false;
 			ActiveZone = ZoneThree;
 			HideZoneSelector();
 			LeanTween.delayedCall(0.4f, () => {

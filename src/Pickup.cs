@@ -121,5 +121,7 @@ public class Pickup : MonoBehaviour {
     }
     void OnDespawned() {
         StopCoroutine("RandomRotation");
+        // Back to the base speed, so the next capture adds MaxSpeed to 2 again.
+        PursueSpeed = 2;
     }
 }

@@ -77,8 +77,7 @@ public class Player
     }
 
     /// <summary>
-    /// Adding a skill that is already unlocked leaves the list unchanged. GetSkill returns null for
-    /// an unknown id, so Skill is dereferenced below only when the dictionary already existed.
+    /// Adding a skill that is already unlocked leaves the list unchanged.
     /// </summary>
     public void UnlockSkill(int ShipId, int SkillId)
     {
@@ -109,6 +108,9 @@ public class Player
             List<int> Skills = new List<int>();
             Skills.Add(SkillId);
             PlayerSkillsIds.Add(ShipId, Skills);	
+
+            if (Skill.IsUnlockShip() > 0)
+                UnlockShip(Skill.IsUnlockShip());
         }
     }
 

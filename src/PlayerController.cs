@@ -935,6 +935,7 @@ public class PlayerController : MonoBehaviour
 			if (PlayerState == PlayerState.FreeRoam && Singleton<GameController>.Instance.GameComplete)
 			{
 				StopPlayerSounds();
+				WeaponFireOff();
                 MasterAudio.PlaySoundAndForget("GateWarpIn");
 				OrbitNodeGO = coll.gameObject;
 				PlayerTrail.ClearSystem(true);
@@ -1057,6 +1058,7 @@ public class PlayerController : MonoBehaviour
 		DecelerateOff();
 		BoostingOff();
 		TimewarpOff();
+		WeaponFireOff();
 		DeactivateShield();
 
 		//Reset input value
@@ -1145,7 +1147,7 @@ public class PlayerController : MonoBehaviour
 
 			//Play shield audio
 
-			MasterAudio.PlaySound3DFollowTransformAndForget("ShieldHit", null);
+			MasterAudio.PlaySound3DFollowTransformAndForget("ShieldHit", PlayerTransform);
 		}
 	}
 

@@ -41,9 +41,9 @@ public class PlayerOrbitManager : MonoBehaviour {
 				// radius.
 				if(CheckCollision(0, transform.position, radius, OrbitNodeGO.transform.position))
 				{
-					// Leaving the loop skips the remaining orbits for this frame.
+					// Only the orbit just left is skipped; the remaining orbits are still checked.
 					if(lastLandedGo == OrbitNodeGO && timeTillLand > 0f)
-						break;
+						continue;
 
 					PlayerLockOnNode = OrbitNodeGO.GetComponent<PlanetOrbitNode>().PlayerLockOnNode;
 					Player.PlayerState = PlayerState.LockToOrbit;

@@ -56,7 +56,7 @@ public class ShipUIModel
 
     /// <summary>
     /// Each slot spawns one pooled projectile with the current LaserPower as its damage. Any weapon
-    /// type other than Laser fires nothing.
+    /// type other than BlueLaser fires nothing.
     /// </summary>
     public void FireWeapon(PlayerController player)
     {

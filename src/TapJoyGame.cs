@@ -12,9 +12,10 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class TapJoyGame : MonoBehaviour
 {
     public TJPlacement offerWallPlacement;
-    ObscuredInt pointsToConsume;
+    // One pending amount per spend request, in the order the spend responses arrive.
+    Queue<ObscuredInt> pointsToConsume = new Queue<ObscuredInt>();
 
-    void Awake()
+    void OnEnable()
     {
         Debug.Log("C#: Awaking and adding Tapjoy Events");
         // Every handler added here is removed in OnDisable, so both lists must be kept in step.
@@ -228,13 +229,13 @@ public class TapJoyGame : MonoBehaviour
         Debug.Log("C#: HandleGetCurrencyBalanceResponse: currencyName: " + currencyName + ", balance: " + balance);
 
         // A zero or negative balance does nothing. For example, a balance of 150 calls
-        // SpendCurrency(150) and sets pointsToConsume to 150. The spend response then adds 150
-        // credits and resets it to 0.
+        // SpendCurrency(150) and queues 150 in pointsToConsume. The spend response then takes it
+        // off the queue and adds 150 credits.
         if (balance > 0) {
             Tapjoy.SpendCurrency(balance);
             // The spend response arrives later through an event. A newer balance or earned event
-            // overwrites this pending amount rather than adding to it.
-            pointsToConsume = (ObscuredInt)balance;
+            // queues its own amount behind this one.
+            pointsToConsume.Enqueue((ObscuredInt)balance);
         }
     }
 
@@ -246,21 +247,24 @@ public class TapJoyGame : MonoBehaviour
     public void HandleSpendCurrencyResponse(string currencyName, int balance)
     {
         Debug.Log("C#: HandleSpendCurrencyResponse: currencyName: " + currencyName + ", balance: " + balance);
-        // Resetting to 0 after crediting means a repeated spend response cannot credit twice. A
-        // spend response with nothing pending shows no message.
-        if ((int)pointsToConsume > 0)
+        // Each response credits the amount of its own request once. A spend response with
+        // nothing pending shows no message.
+        if (pointsToConsume.Count > 0)
         {
-            Singleton<GlobalController>.Instance.AddCredits(pointsToConsume);
+            ObscuredInt points = pointsToConsume.Dequeue();
+            Singleton<GlobalController>.Instance.AddCredits(points);
             MasterAudio.PlaySoundAndForget("SkillLearned", 1f, null, 0f, null);
-            Singleton<DialogController>.Instance.DialogMessage = "You have earned " + pointsToConsume.ToString() + " credits.";
+            Singleton<DialogController>.Instance.DialogMessage = "You have earned " + points.ToString() + " credits.";
             Singleton<DialogController>.Instance.ShowDlg();
-            pointsToConsume = (ObscuredInt)0;
         }
     }
 
     public void HandleSpendCurrencyResponseFailure(string error)
     {
         Debug.Log("C#: HandleSpendCurrencyResponseFailure: " + error);
+        // The failed request's amount was not spent, so nothing is credited for it.
+        if (pointsToConsume.Count > 0)
+            pointsToConsume.Dequeue();
     }
 
     public void HandleEarnedCurrency(string currencyName, int amount)
@@ -271,7 +275,7 @@ public class TapJoyGame : MonoBehaviour
         if (amount > 0)
         {
             Tapjoy.SpendCurrency(amount) ;
-            pointsToConsume = (ObscuredInt)amount;
+            pointsToConsume.Enqueue((ObscuredInt)amount);
         }
 
     }

@@ -85,8 +85,7 @@ public class TechTreeShipInfo : MonoBehaviour {
 	
 	// LateUpdate is called once per frame
 	void LateUpdate () {
-		// Unlike the other properties, this does not check Player for null.
-		if(!_Done && Singleton<GlobalController>.Instance.Player.IsShipUnlocked(ShipId)) {
+		if(!_Done && Singleton<GlobalController>.Instance.Player != null && Singleton<GlobalController>.Instance.Player.IsShipUnlocked(ShipId)) {
 			_Done = true;
 			LockImg.SetActive(false);
 		}

@@ -69,7 +69,7 @@ public class TutorialManager : Singleton<TutorialManager>
     
     /// <summary>
     /// Gate that lets each step's setup run only once. Update clears it when a step starts, and
-    /// only the State1 fade-out in HideAll sets it back to true.
+    /// only the State1 fade-out in HideAll and the start of a tutorial set it back to true.
     /// </summary>
     private bool CanAct = true;
 
@@ -390,6 +390,7 @@ public class TutorialManager : Singleton<TutorialManager>
         MasterAudio.PlaySound3DFollowTransformAndForget("TutorialBG", transform);
         this.TutorialRoot.SetActive(true);
         this.TutorialRoot.GetComponent<UIPanel>().alpha = 1f;
+        this.CanAct = true;
         this.TutorialState = TutorialState.State1;
     }
 
@@ -401,6 +402,7 @@ public class TutorialManager : Singleton<TutorialManager>
         MasterAudio.PlaySound3DFollowTransformAndForget("TutorialBG", transform);
         this.TutorialRoot.SetActive(true);
         this.TutorialRoot.GetComponent<UIPanel>().alpha = 1f;
+        this.CanAct = true;
         this.TutorialState = TutorialState.State11;
     }
 

@@ -230,11 +230,12 @@ public class Ufo : MonoBehaviour
         {
             case UfoState.FreeRoam:
                 {
-                    // The first living player in range in list order gets locked, so list order
-                    // sets the priority.
+                    // The first living player in range and not on a gate, in list order, gets
+                    // locked, so list order sets the priority.
                     for (var i = 0; i < Singleton<GameController>.Instance.Players.Count; i++)
                     {
                         if (Singleton<GameController>.Instance.Players[i].PlayerState != PlayerState.Dead &&
+                            Singleton<GameController>.Instance.Players[i].PlayerState != PlayerState.OnGate &&
                             CheckCollision(1f, cTransform.position, ActivationRadius, Singleton<GameController>.Instance.Players[i].PlayerTransform.position))
                         {
                             LockToPlayer(Singleton<GameController>.Instance.Players[i]);

@@ -127,6 +127,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void UfoDoesNotLockOnAShipOnTheGate()
+        {
+            using (Driver game = new Driver())
+            {
+                game.PlayLevel(1, 1);
+                game.Do("wait 3", "set MissionController MissionController.EarnedPickups 5", "wait 0.1");
+                game.PlaceShip(0f, 0f, 0f);
+                game.Do("wait 1.5");
+                Assert.Equal("OnGate", game.Show("Player PlayerController.PlayerState"));
+
+                // The gate lies inside the UFOs' inner ring here, so the ship on it is put beside
+                // a roaming UFO.
+                Ufo ufo = Live<Ufo>().First(u => u.UfoState == UfoState.FreeRoam);
+                game.PlaceShip(ufo.transform.position.x + 3f, ufo.transform.position.y, 0f);
+                int mark = MasterAudio.History.Count;
+                game.Do("wait 0.5");
+                Assert.Equal(0, Plays(mark, "MineLock"));
+                Assert.Equal(UfoState.FreeRoam, ufo.UfoState);
+            }
+        }
+
+        [Fact]
         public void UfoTouchCostsEnergyAndBouncesTheShip()
         {
             using (Driver game = new Driver())

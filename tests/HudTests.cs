@@ -69,6 +69,11 @@ namespace Game.Tests
                 Assert.Equal(OnScreen, game.Show("MissionObjectivesMenu Transform.localPosition"));
                 Assert.Empty(Engine.Errors);
 
+                // Started again in the same level, it shows step 1 once more.
+                game.Do("click HUD StartTutorial", "wait 2");
+                Assert.Equal("True", game.Show("State1 GameObject.activeSelf"));
+                Assert.Equal("1", game.Show("State1 UISprite.alpha"));
+
                 // Played again in a new session: the flag came from the save, the replay is offered.
                 using (Driver again = new Driver(game.PrefsPath))
                 {
@@ -214,6 +219,20 @@ namespace Game.Tests
                 game.Do("set Player PlayerController.CurrentEnergy 32", "wait 0.1");
                 Assert.Equal(0f, Alpha(game.Show("EnergyWarningText UILabel.color")));
                 Assert.Contains("stop EnergyAlarm", MasterAudio.History);
+
+                // On the gate, low energy and the complete mission start neither banner again.
+                game.Do("set MissionController MissionController.EarnedPickups 5", "wait 0.1",
+                    "set Player PlayerController.CurrentEnergy 25");
+                game.PlaceShip(0f, 0f, 0f);
+                game.Do("wait 1.5");
+                Assert.Equal("OnGate", game.Show("Player PlayerController.PlayerState"));
+                int mark = MasterAudio.History.Count;
+                for (int frame = 0; frame < 2; frame++)
+                {
+                    game.Do("wait 0.016");
+                    Assert.Equal("False", game.Show("MissionCompleteBanner GameCompleteNotification.AnimStarted"));
+                }
+                Assert.DoesNotContain("play EnergyAlarm", MasterAudio.History.Skip(mark));
             }
         }
 

@@ -419,12 +419,17 @@ namespace Game.Tests
                 game.Do("wait 1");
                 Assert.Equal(position, game.Show("Player Transform.position"));
 
-                game.Do("click HUD UnpauseGame", "wait 1.2");
+                // A second tap while the menu slides out is ignored.
+                game.Do("click HUD UnpauseGame", "wait 0.1", "click HUD UnpauseGame", "wait 1.2");
                 Assert.Equal("1", game.Show("Time.timeScale"));
                 Assert.Equal("Playing", game.Show("GameController GameController.GameState"));
                 Assert.Equal(MenuParked, game.Show("PauseMenu Transform.localPosition"));
                 game.Do("wait 0.5");
                 Assert.NotEqual(position, game.Show("Player Transform.position"));
+
+                // So is a tap while the menu slides in: the next pause still brings it on screen.
+                game.Do("click HUD PauseGame", "wait 0.7", "click HUD UnpauseGame", "wait 1");
+                Assert.Equal(Menu, game.Show("PauseMenu Transform.localPosition"));
                 Assert.Empty(Engine.Errors);
             }
         }
@@ -439,8 +444,11 @@ namespace Game.Tests
             {
                 game.PlayLevel(1, 1);
                 game.Do("set GameController GameController.GameScore 40", "set Player PlayerController.CurrentEnergy 60");
+                // Fire held through the death: the replayed ship does not fire on its own.
+                game.Do("key Space down");
                 ReachMenu(game, menu);
                 Assert.Equal(Menu, game.Show(menuObject + " Transform.localPosition"));
+                int mark = MasterAudio.History.Count;
 
                 game.Do("click HUD " + replay);
                 Assert.Equal("0", game.Show("GameController GameController.GameScore"));
@@ -458,6 +466,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("NaN", game.Show("Player Transform.position"));
                 Assert.DoesNotContain("NaN", game.Show("Player PlayerController.CurrentEnergy"));
                 Assert.NotEqual("0", game.Show("EnergyLabel UILabel.text"));
+                Assert.DoesNotContain("play HumanLaser", MasterAudio.History.Skip(mark));
                 Assert.Empty(Engine.Errors);
             }
         }

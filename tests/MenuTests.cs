@@ -101,7 +101,10 @@ namespace Game.Tests
                 GC.Player.UnlockLevel(1, 2);
                 OpenPanel(game, "ZoneMap Panel");
                 Assert.Contains("audio: play Error", game.Do("click \"ZoneMap Panel\" GoToZone2"));
-                game.Do("click \"ZoneMap Panel\" GoToZone1", "wait 2", "tap Node1_3");
+                // A second tap during the slide-out is ignored: one flight of 1000 into the zone.
+                game.Do("click \"ZoneMap Panel\" GoToZone1", "wait 0.2", "click \"ZoneMap Panel\" GoToZone1", "wait 2", "tap Node1_3");
+                Assert.Equal("(0.0, 0.0, 0.0)", game.Show("ZoneCamera Transform.localPosition"));
+                Assert.Equal("(-400.0, -500.0, 0.0)", game.Show("ZoneSelector1 Transform.localPosition"));
 
                 // Level 2 is unlocked but has no score: only level 1 counts as completed.
                 Assert.Equal("Alpha Sector  -  Completed 1 of 10", game.Show("\"ZoneMap Panel\" MenuZonesManager.ZoneName"));
@@ -113,8 +116,9 @@ namespace Game.Tests
                 game.Do("tap Node1_1");
                 Assert.Equal(Unlocked, game.Show("\"ZoneMap Panel\" MenuZonesManager.SelectedNodeStatus"));
                 Assert.Equal("250", game.Show("\"ZoneMap Panel\" MenuZonesManager.SelectedNodeScore"));
-                game.Do("click \"ZoneMap Panel\" GoBack", "wait 3");
+                game.Do("click \"ZoneMap Panel\" GoBack", "wait 0.2", "click \"ZoneMap Panel\" GoBack", "wait 3");
                 Assert.EndsWith("ZoneName =", game.Do("show \"ZoneMap Panel\" MenuZonesManager.ZoneName").Trim());
+                Assert.Equal("(0.0, 0.0, -1000.0)", game.Show("ZoneCamera Transform.localPosition"));
                 game.Do("click \"ZoneMap Panel\" GoBack", "wait 0.1");
                 Assert.Equal("True", game.Show("\"MainMenu Panel\" GameObject.activeSelf"));
                 Assert.Equal("False", game.Show("\"ZoneMap Panel\" GameObject.activeSelf"));
