@@ -96,11 +96,6 @@ public class Player
                 Skills.Add(SkillId);
                 PlayerSkillsIds.Add(ShipId, Skills);
             }
-
-            // A skill carrying an Unlock bonus also unlocks the ship whose id is that bonus value,
-            // and that call saves state.
-            if (Skill.IsUnlockShip() > 0)
-                UnlockShip(Skill.IsUnlockShip());
         }
         else
         {
@@ -108,10 +103,12 @@ public class Player
             List<int> Skills = new List<int>();
             Skills.Add(SkillId);
             PlayerSkillsIds.Add(ShipId, Skills);	
-
-            if (Skill.IsUnlockShip() > 0)
-                UnlockShip(Skill.IsUnlockShip());
         }
+
+        // A skill carrying an Unlock bonus also unlocks the ship whose id is that bonus value,
+        // and that call saves state.
+        if (Skill.IsUnlockShip() > 0)
+            UnlockShip(Skill.IsUnlockShip());
     }
 
     /// <summary>
